@@ -315,7 +315,7 @@ public class ClientToGS : MonoBehaviour {
 		StaticData.roomState=RoomState.Running;
 		matchManager.readyScreenPanel.SetActive(false);
 		matchManager.radar.SetActive(true);
-		if(StaticData.roomType==RoomType.LiveMatch && !StaticData.isSpectator) matchManager.changeTeamButtonLive2.SetActive(true);
+		if(StaticData.roomType==RoomType.Public && !StaticData.isSpectator) matchManager.changeTeamButtonLive2.SetActive(true);
 		if(!StaticData.isMouseControl && !StaticData.isSpectator) matchManager.cameraFollowButton.SetActive(true);
 		if(StaticData.isMouseControl && !StaticData.isSpectator) matchManager.powerBarSlider.gameObject.SetActive(true);
 		matchManager.scorePanel.SetActive(true);
@@ -546,7 +546,7 @@ public class ClientToGS : MonoBehaviour {
 			matchManager.ballTransform.position=new Vector3(0,0,0);
 		
 			matchManager.radar.SetActive(true);
-			if(StaticData.roomType==RoomType.LiveMatch && !StaticData.isSpectator) matchManager.changeTeamButtonLive2.SetActive(true);
+			if(StaticData.roomType==RoomType.Public && !StaticData.isSpectator) matchManager.changeTeamButtonLive2.SetActive(true);
 			if(!StaticData.isMouseControl && !StaticData.isSpectator) matchManager.cameraFollowButton.SetActive(true);
 			if(StaticData.isMouseControl && !StaticData.isSpectator) matchManager.powerBarSlider.gameObject.SetActive(true);
 			matchManager.scorePanel.SetActive(true);

@@ -145,7 +145,7 @@ public class MatchManager : MonoBehaviour
             readyScreenPanel.SetActive(false);
             statsPanel.SetActive(false);
             radar.SetActive(true);
-            if (StaticData.roomType == RoomType.Normal && !StaticData.isSpectator) { changeTeamButtonLive2.SetActive(true); }
+            if (StaticData.roomType == RoomType.Public && !StaticData.isSpectator) { changeTeamButtonLive2.SetActive(true); }
             else { changeTeamButtonLive2.SetActive(false); }
             if (!StaticData.isMouseControl && !StaticData.isSpectator) { cameraFollowButton.SetActive(true); }
             if (StaticData.isMouseControl && !StaticData.isSpectator) { powerBarSlider.gameObject.SetActive(true); }
@@ -168,7 +168,7 @@ public class MatchManager : MonoBehaviour
 
             //VYPNE ADMAS GUI AUTOSTART AK MATCH OFFICIALLY NEZACAL
             if (!StaticData.officiallyStarted) { autostartText.gameObject.SetActive(false); }
-            if (StaticData.roomType == RoomType.Normal || StaticData.officiallyStarted) { admasInfoText.gameObject.SetActive(false); }
+            if (StaticData.roomType == RoomType.Public || StaticData.officiallyStarted) { admasInfoText.gameObject.SetActive(false); }
         }
 
         //LEN PRE KOMPATIBILITU
@@ -298,6 +298,7 @@ public class MatchManager : MonoBehaviour
         if (StaticData.roomState == RoomState.Running)
         {
             CalculatePowerBar();
+            PlayerCollision();
 
             //HOWEVER get client input and send it to gameserver to compute
             if (StaticData.isMouseControl)

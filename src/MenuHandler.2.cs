@@ -572,7 +572,7 @@ public partial class MenuHandler : MonoBehaviour {
     }
 
     public void ShowUserOrTeam() {
-        if(StaticData.activeChatReceiverType == ActiveChatReceiver.Player) {
+        if(StaticData.activeChatReceiverType == ReceiverType.User) {
             clientToMS.RequestUserData(StaticData.activeChatReceiver);
         } else {
             clientToMS.RequestTeamData(StaticData.activeChatReceiver);

@@ -10,7 +10,7 @@ public partial class MenuHandler : MonoBehaviour
 		// The competition location, division and group are written in this order. The server reads
 		// fields positionally, so the order must match.
 		NetOutgoingMessage msg = clientToMS.client.CreateMessage();
-		msg.Write((byte)EnumClient.Fixtures);
+		msg.Write((byte)NetMSOutPacketTypes.Fixtures);
 		msg.Write(StaticListData.competitionLocation);
 		msg.Write(StaticListData.competitionDivision);
 		msg.Write(StaticListData.competitionGroup);
@@ -66,7 +66,7 @@ public partial class MenuHandler : MonoBehaviour
 		// server receives whatever value results.
 		StaticListData.resultPage += pageInc;
 		NetOutgoingMessage msg = clientToMS.client.CreateMessage();
-		msg.Write((byte)EnumClient.Results);
+		msg.Write((byte)NetMSOutPacketTypes.Results);
 		msg.Write(StaticListData.teamnameToInspect);
 		msg.Write(StaticListData.resultPage);
 		clientToMS.client.SendMessage(msg, NetDeliveryMethod.ReliableOrdered);
@@ -83,7 +83,7 @@ public partial class MenuHandler : MonoBehaviour
 		// needs a "Clients" object carrying ClientToMS in the scene.
 		ClientToMS _clientToMS = GameObject.Find("Clients").GetComponent<ClientToMS>();
 		NetOutgoingMessage msg = _clientToMS.client.CreateMessage();
-		msg.Write((byte)EnumClient.MatchDetails);
+		msg.Write((byte)NetMSOutPacketTypes.MatchDetails);
 		msg.Write(resultDetails.matchID);
 		_clientToMS.client.SendMessage(msg, NetDeliveryMethod.ReliableOrdered);
 	}
@@ -143,7 +143,7 @@ public partial class MenuHandler : MonoBehaviour
 		}
 
 		NetOutgoingMessage msg = clientToMS.client.CreateMessage();
-		msg.Write((byte)EnumClient.LeaveTeam);
+		msg.Write((byte)NetMSOutPacketTypes.LeaveTeam);
 		clientToMS.client.SendMessage(msg, NetDeliveryMethod.ReliableOrdered);			
 	}
 
@@ -173,7 +173,7 @@ public partial class MenuHandler : MonoBehaviour
 		// while the reply is pending.
 		userInviteButton.SetActive(false);
 		NetOutgoingMessage msg = clientToMS.client.CreateMessage();
-		msg.Write((byte)EnumClient.InvitePlayer);
+		msg.Write((byte)NetMSOutPacketTypes.InvitePlayer);
 		msg.Write(username.text);
 		clientToMS.client.SendMessage(msg, NetDeliveryMethod.ReliableOrdered);			
 	}
@@ -195,7 +195,7 @@ public partial class MenuHandler : MonoBehaviour
 
 		ClientToMS _clientToMS = GameObject.Find("Clients").GetComponent<ClientToMS>();
 		NetOutgoingMessage msg = _clientToMS.client.CreateMessage();
-		msg.Write((byte)EnumClient.AcceptReject);
+		msg.Write((byte)NetMSOutPacketTypes.AcceptReject);
 		msg.Write(teamname.text);
 		// The byte after the team name selects the answer: 1 accepts here, and InviteRejectClick
 		// sends 2 on the same message type.
@@ -215,7 +215,7 @@ public partial class MenuHandler : MonoBehaviour
 
 		ClientToMS _clientToMS = GameObject.Find("Clients").GetComponent<ClientToMS>();
 		NetOutgoingMessage msg = _clientToMS.client.CreateMessage();
-		msg.Write((byte)EnumClient.AcceptReject);
+		msg.Write((byte)NetMSOutPacketTypes.AcceptReject);
 		msg.Write(teamname.text);
 		msg.Write((byte)2);
 		_clientToMS.client.SendMessage(msg, NetDeliveryMethod.ReliableOrdered);
@@ -233,7 +233,7 @@ public partial class MenuHandler : MonoBehaviour
 		// ordering it asked for.
 		StaticData.sortingID = sortingID;
 		NetOutgoingMessage msg = clientToMS.client.CreateMessage();
-		msg.Write((byte)EnumClient.PlayerStats);
+		msg.Write((byte)NetMSOutPacketTypes.PlayerStats);
 		msg.Write((byte)sortingID);
 		clientToMS.client.SendMessage(msg, NetDeliveryMethod.ReliableOrdered);	
 	}
@@ -242,7 +242,7 @@ public partial class MenuHandler : MonoBehaviour
 	{
 		StaticData.sortingID = sortingID;
 		NetOutgoingMessage msg = clientToMS.client.CreateMessage();
-		msg.Write((byte)EnumClient.TeamStats);
+		msg.Write((byte)NetMSOutPacketTypes.TeamStats);
 		msg.Write((byte)sortingID);
 		clientToMS.client.SendMessage(msg, NetDeliveryMethod.ReliableOrdered);	
 	}
@@ -250,7 +250,7 @@ public partial class MenuHandler : MonoBehaviour
 	public void TeamStatsRecordsButtonClick ()  
 	{
 		NetOutgoingMessage msg = clientToMS.client.CreateMessage();
-		msg.Write((byte)EnumClient.TeamRecords);
+		msg.Write((byte)NetMSOutPacketTypes.TeamRecords);
 		clientToMS.client.SendMessage(msg, NetDeliveryMethod.ReliableOrdered);	
 	}
 
@@ -339,7 +339,7 @@ public partial class MenuHandler : MonoBehaviour
 	{
 		// At most one branch runs, because matchDetBackMenu holds a single value. Competitions
 		// only switches panels and does not rebuild items.
-		if (matchDetBackMenu == MatchDetBackMenu.Team)
+		if (matchDetBackMenu == MatchDetBackMenu.Results)
 		{
 			ShowMenuItem(MenuItems.TeamScreen, 2);
 			ShowTeamScreenPanel(TeamScreenItem.Results);

@@ -548,7 +548,7 @@ public partial class MenuHandler : MonoBehaviour {
         }
         StaticListData.allowJoinWithoutInvite = teamSettingsPanel.transform.FindChild("ToggleAllowJoinWithoutInvite").GetComponent<Toggle>().isOn;
         NetOutgoingMessage om = clientToMS.client.CreateMessage();
-        om.Write((byte)MssToMs.TeamSettingsUpdate);
+        om.Write((byte)NetMSOutPacketTypes.TeamSettingsUpdate);
         for (int i = 0; i < 2; i++)
         {
             om.Write(StaticListData.tempTeamShirtStyles[i]);

@@ -162,7 +162,7 @@ public partial class MenuHandler : MonoBehaviour {
         // Message layout: command byte, new status byte, target username. The server must read the
         // fields in this order.
         NetOutgoingMessage message = clientToMS.client.CreateMessage();
-        message.Write((byte)CommandFromClient.ChangeAdmasStatus);
+        message.Write((byte)NetMSOutPacketTypes.ChangeAdmasStatus);
         message.Write((byte)admas);
         message.Write(StaticData.usernameChangeAdmasStatus);
         clientToMS.client.SendMessage(message, NetDeliveryMethod.ReliableOrdered, 0);
@@ -223,7 +223,7 @@ public partial class MenuHandler : MonoBehaviour {
         // send kick player to server
         ClientToMS clientToMS = GameObject.Find("Clients").GetComponent<ClientToMS>();
         NetOutgoingMessage message = clientToMS.client.CreateMessage();
-        message.Write((byte)CommandFromClient.Kick);
+        message.Write((byte)NetMSOutPacketTypes.Kick);
         // Message layout: command byte, then the name of the player to kick.
         message.Write(StaticData.usernameToBekick);
         clientToMS.client.SendMessage(message, NetDeliveryMethod.ReliableOrdered, 0);
@@ -247,7 +247,7 @@ public partial class MenuHandler : MonoBehaviour {
 
         ClientToMS clientToMS = GameObject.Find("Clients").GetComponent<ClientToMS>();
         NetOutgoingMessage message = clientToMS.client.CreateMessage();
-        message.Write((byte)CommandFromClient.CancelInvite);
+        message.Write((byte)NetMSOutPacketTypes.CancelInvite);
         message.Write(username.text);
         clientToMS.client.SendMessage(message, NetDeliveryMethod.ReliableOrdered, 0);
     }
@@ -487,7 +487,7 @@ public partial class MenuHandler : MonoBehaviour {
         if (inputField.text == string.Empty) { return; }
 
         NetOutgoingMessage message = clientToMS.client.CreateMessage();
-        message.Write((byte)CommandFromClient.ChatMsg);
+        message.Write((byte)NetMSOutPacketTypes.ChatMsg);
         // Message layout: command, receiver type byte, receiver name, text. The sender echoes the
         // message locally instead of waiting for it to come back from the server.
         message.Write((byte)StaticData.activeChatReceiverType);
@@ -511,7 +511,7 @@ public partial class MenuHandler : MonoBehaviour {
 
         competitionJoinButton.gameObject.SetActive(false);
         NetOutgoingMessage message = clientToMS.client.CreateMessage();
-        message.Write((byte)CommandFromClient.JoinLeague);
+        message.Write((byte)NetMSOutPacketTypes.JoinLeague);
         clientToMS.client.SendMessage(message, NetDeliveryMethod.ReliableOrdered, 0);
     }
 
@@ -525,7 +525,7 @@ public partial class MenuHandler : MonoBehaviour {
 
         ClientToMS clientToMS = GameObject.Find("Clients").GetComponent<ClientToMS>();
         NetOutgoingMessage message = clientToMS.client.CreateMessage();
-        message.Write((byte)CommandFromClient.AddChallenge);
+        message.Write((byte)NetMSOutPacketTypes.AddChallenge);
         message.Write(teamname.text);
         clientToMS.client.SendMessage(message, NetDeliveryMethod.ReliableOrdered, 0);
     }
@@ -568,7 +568,7 @@ public partial class MenuHandler : MonoBehaviour {
         if (StaticListData.preferredLocation > 2) { ShowInfoMsgPanel("You need to select location", "OK"); return; }
 
         NetOutgoingMessage message = clientToMS.client.CreateMessage();
-        message.Write((byte)CommandFromClient.StartChallenge);
+        message.Write((byte)NetMSOutPacketTypes.StartChallenge);
 
         // For the two sides in order, the team id and shirt style are written, then the location
         // byte. The server reads them in that order.
@@ -712,7 +712,7 @@ public partial class MenuHandler : MonoBehaviour {
         StaticListData._LFT = GameObject.Find("LookingForTeamToggle").GetComponent<Toggle>().isOn;
 
         NetOutgoingMessage message = clientToMS.client.CreateMessage();
-        message.Write((byte)CommandFromClient.SaveLFT);
+        message.Write((byte)NetMSOutPacketTypes.SaveLFT);
         message.Write(StaticListData._LFT);
         clientToMS.client.SendMessage(message, NetDeliveryMethod.ReliableOrdered, 0);
     }

@@ -246,7 +246,7 @@ public partial class MenuHandler : MonoBehaviour {
 			nextPlrsOnlineRequestTime = Time.time + 10;
 
 			NetOutgoingMessage message = clientToMS.client.CreateMessage();
-			message.Write((byte) PacketTypesC.PlayersOnline);
+			message.Write((byte) NetMSOutPacketTypes.PlayersOnline);
 			// The request is sent reliable and ordered on channel 0. The packet is a single type
 			// byte with no payload, so the reply has nothing to echo back.
 			clientToMS.client.SendMessage(message, NetDeliveryMethod.ReliableOrdered, 0);
@@ -448,7 +448,7 @@ public partial class MenuHandler : MonoBehaviour {
 			teamSettingsPanel.SetActive(false);
 		}
 
-		if (teamScreenItem == TeamScreenItem.HomePanel)
+		if (teamScreenItem == TeamScreenItem.Home)
 		{
 			_TeamHomeButton.GetComponent<Image>().sprite = ButtonGreen;
 			teamHomePanel.SetActive(true);
@@ -520,7 +520,7 @@ public partial class MenuHandler : MonoBehaviour {
 			matchDetailsPlayersPanel.SetActive(false);
 		}
 		
-		if (matchDetailsItem == MatchDetailsItem.Overview)
+		if (matchDetailsItem == MatchDetailsItem.ResultOverview)
 		{
 			_ResultOverviewButton.GetComponent<Image>().sprite = ButtonGreen;
 			matchDetailsOverviewPanel.SetActive(true);
@@ -578,7 +578,7 @@ public partial class MenuHandler : MonoBehaviour {
 			userGetVipPanel.SetActive(false);
 		}
 
-		if (userScreenItem == UserScreenItem.ProfilePanel)
+		if (userScreenItem == UserScreenItem.Profile)
 		{
 			_userProfileButton.GetComponent<Image>().sprite = ButtonGreen;
 			userProfilePanel.SetActive(true);

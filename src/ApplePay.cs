@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// The iOS store counterpart of GooglePay. The menu only holds a reference to it; no iOS store
+/// is reachable from this build, so it is never enabled.
+/// </summary>
+public class ApplePay : MonoBehaviour {
+	public bool isStoreKitEnabled = false;
+}

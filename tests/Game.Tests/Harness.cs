@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using Lidgren.Network;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One run of the game as the host runs it: the "Menu" scene built by the host's Scenes, frames
+/// driven here, and (unless left out) the stand-in servers started in-process and polled on a
+/// thread of their own. The ports are fixed, so tests run one at a time.
+/// </summary>
+public sealed class Run : IDisposable
+{
+	public StandInServers servers;
+	public Shell shell = new Shell();
+	Thread pump;
+	volatile bool stop;
+
+	public Run(bool withServers = true, int balanceServerPort = 14243)
+	{
+		Engine.Reset();
+		typeof(StaticData).TypeInitializer.Invoke(null, null);
+		typeof(StaticListData).TypeInitializer.Invoke(null, null);
+		Engine.PlayerPrefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+		if (withServers)
+		{
+			servers = new StandInServers("127.0.0.1", 14243, Path.Combine(AppContext.BaseDirectory, "seed.json"));
+			pump = new Thread(() => { while (!stop) { lock (servers) servers.Poll(); Thread.Sleep(2); } });
+			pump.Start();
+		}
+		Scenes.balanceServerPort = balanceServerPort;
+		Engine.BuildScene = Scenes.Build;
+		Engine.LoadScene("Menu");
+	}
+
+	public void Do(params string[] commands)
+	{
+		foreach (string command in commands) shell.Execute(command);
+	}
+
+	public void Console(string line)
+	{
+		lock (servers) servers.Command(line);
+	}
+
+	public void Frames(float seconds)
+	{
+		for (float t = 0f; t < seconds; t += 1f / 60f) Frame();
+	}
+
+	/// <summary>
+	/// Runs frames until the condition holds; fails after ten seconds.
+	/// </summary>
+	public void Until(Func<bool> condition, string what)
+	{
+		DateTime end = DateTime.Now.AddSeconds(10);
+		while (!condition())
+		{
+			Assert.True(DateTime.Now < end, "timed out waiting for " + what);
+			Frame();
+		}
+	}
+
+	void Frame()
+	{
+		Engine.Frame(1f / 60f);
+		Thread.Sleep(2);
+	}
+
+	public static string Text(string reference)
+	{
+		return Shell.Find(reference).GetComponent<Text>().text;
+	}
+
+	public static bool Shown(string reference)
+	{
+		return Shell.Find(reference).activeInHierarchy;
+	}
+
+	public static T Script<T>() where T : Component
+	{
+		return Shell.Find(typeof(T) == typeof(MenuHandler) ? "MenuHandler" : typeof(T) == typeof(MatchManager) ? "MatchManager" : "Clients").GetComponent<T>();
+	}
+
+	public void Dispose()
+	{
+		GameObject clients = GameObject.Find("Clients");
+		clients.GetComponent<ClientToMS>().client?.Shutdown("");
+		clients.GetComponent<ClientToGS>().client?.Shutdown("");
+		((NetClient)typeof(ClientToBS).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(clients.GetComponent<ClientToBS>()))?.Shutdown("");
+		stop = true;
+		if (servers != null) { pump.Join(); servers.Shutdown(); }
+		Engine.Reset();
+		File.Delete(Engine.PlayerPrefsFile);
+	}
+}
