@@ -39,6 +39,7 @@ public static class Program
 		shell.echo = Console.IsInputRedirected;
 		Engine.BuildScene = Scenes.Build;
 		Engine.LoadScene("Menu");
+		Engine.MousePosition = new Vector3(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2, 0f);
 		Stopwatch clock = Stopwatch.StartNew();
 		long frame = 0;
 		while (!Engine.QuitRequested)
@@ -244,7 +245,8 @@ public class Shell
 
 	/// <summary>
 	/// The active objects as an indented tree: #id, name, game components in angle brackets, then
-	/// "text" of a Text, [text] of an InputField, [x] or [ ] of a Toggle, =value of a Slider.
+	/// the position of an object carrying one, "text" of a Text (when not empty), [text] of an
+	/// InputField, [x] or [ ] of a Toggle, =value of a Slider.
 	/// Objects with nothing to show below the second level are left out.
 	/// </summary>
 	public string Screen()
@@ -262,11 +264,11 @@ public class Shell
 		foreach (Component c in go.GetComponents<Component>())
 		{
 			string shown = null;
-			if (c is Text) shown = "\"" + ((Text)c).text.Replace("\n", " | ").Replace("\r", "") + "\"";
+			if (c is Text && ((Text)c).text != string.Empty) shown = "\"" + ((Text)c).text.Replace("\n", " | ").Replace("\r", "") + "\"";
 			else if (c is InputField) shown = "[" + ((InputField)c).text.Replace("\n", " | ").Replace("\r", "") + "]";
 			else if (c is Toggle) shown = ((Toggle)c).isOn ? "[x]" : "[ ]";
 			else if (c is Slider) shown = "=" + ((Slider)c).value + " (" + ((Slider)c).minValue + ".." + ((Slider)c).maxValue + ")";
-			else if (c is MonoBehaviour && c.GetType().Assembly != typeof(Text).Assembly) shown = "<" + c.GetType().Name + ">";
+			else if (c is MonoBehaviour && c.GetType().Assembly != typeof(Text).Assembly) shown = "<" + c.GetType().Name + ">" + ((Vector2)go.transform.position == Vector2.zero ? "" : " at " + go.transform.position.x.ToString("0.00", CultureInfo.InvariantCulture) + "," + go.transform.position.y.ToString("0.00", CultureInfo.InvariantCulture));
 			if (shown == null) continue;
 			if (c is Selectable && !((Selectable)c).interactable) shown += " (disabled)";
 			line.Append(" " + shown);

@@ -15,16 +15,11 @@ public class BalanceServer {
 	public void Start() { server.Start(); }
 	public void Shutdown() { server.Shutdown(""); }
 
-	// Packet 1 [string address] on Connected, and again whenever the client sends [byte 1].
+	// Packet 1 [string address] as soon as a client is connected.
 	public void Poll() {
 		NetIncomingMessage m;
 		while ((m = server.ReadMessage()) != null) {
-			bool answer = false;
-			try {
-				if (m.MessageType == NetIncomingMessageType.StatusChanged) answer = (NetConnectionStatus)m.ReadByte() == NetConnectionStatus.Connected;
-				if (m.MessageType == NetIncomingMessageType.Data) answer = m.ReadByte() == 1;
-			} catch { }
-			if (answer) {
+			if (m.MessageType == NetIncomingMessageType.StatusChanged && (NetConnectionStatus)m.PeekByte() == NetConnectionStatus.Connected) {
 				NetOutgoingMessage o = server.CreateMessage();
 				o.Write((byte)1);
 				o.Write(masterServerAddress);
