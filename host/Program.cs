@@ -235,7 +235,7 @@ public class Shell
 			Transform next = null;
 			for (int c = 0; c < found.transform.childCount; c++)
 			{
-				if (found.transform.GetChild(c).name == path[i]) next = found.transform.GetChild(c);
+				if (next == null && found.transform.GetChild(c).name == path[i]) next = found.transform.GetChild(c);
 			}
 			if (next == null) throw new Exception("no object " + reference);
 			found = next.gameObject;
