@@ -42,12 +42,12 @@ public class ClientToBS : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Brings the client back to the master server: directly when its address is still trusted,
-	/// otherwise through the balance server. The master server link is made from Update, once the
-	/// menu scene is there to show it.
+	/// Brings the client back to the master server: directly after a game server visit while its
+	/// address is still trusted, otherwise (logout, lost link) through the balance server. The
+	/// master server link is made from Update, once the menu scene is there to show it.
 	/// </summary>
 	public void Connect () {
-		if (isBalanceServerOnline) {
+		if (isBalanceServerOnline && clientToMS.disconnectBecouseJoinToGS) {
 			connectToMasterServer = true;
 			return;
 		}
