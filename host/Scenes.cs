@@ -16,6 +16,7 @@ public static class Scenes
 	// One line per parent: "Parent: Child Child ...". A child is [-]Name[:Type[:min:max]][=field],
 	// '-' starts it inactive, Type adds that component (a Slider gets its range), and the object is
 	// set on the scene script's field of the same name (case ignored) or on the field named after '='.
+	// A parent whose name repeats in the scene is named by its path ("Panel/Child").
 	static readonly string[] menuLayout = {
 		"MenuHandler: BackgroundTopBottomImage BackgroundSideImage WoSLogoImage -TopPanel -ChatPanel PlayScreen -ConnectingScreen LoginScreen UserScreen TeamScreen MatchDetailsScreen CreateTeamScreen QuickSearchScreen PlayerStatsScreen TeamStatsScreen CompetitionScreen StartScreen -InfoMsgPanel -ConfirmLeaveTeamPanel -ConfirmKickPanel -ChangeAdmasPanel -ConfirmOwnerChangePanel -ConfirmCancelJoin -OldVersionPanel -FileChooser:FileChooser -Picker:ColorPicker -AdvSearchDialog:AdvSearchDialog AdsObject:AdsObject GooglePay:GooglePay ApplePay:ApplePay",
 		"TopPanel: PlrsOnlineText:Text RegisteredUsersText:Text RegisteredTeamsText:Text PlayButton:Button MyProfileButton:Button MyTeamButton:Button TopPanelPlayerStatsButton:Button TopPanelTeamStatsButton:Button TopPanelCompetitionsButton:Button TopPanelMiscButton:Button QuickSearchInputField:InputField",
@@ -48,6 +49,20 @@ public static class Scenes
 		"PlayerStatsPanel: PlayerStatsItemTop PlayerStatsArea",
 		"TeamStatsScreen: _TeamStatsStatsButton:Button _TeamStatsSearchButton:Button TeamStatsPanel TeamStatsRecordsPanel TeamStatsAdvSearchPanel",
 		"TeamStatsPanel: TeamStatsItemTop TeamStatsArea",
+		"PlayerStatsAdvSearchPanel: Item0 Item1 Item2 Item3 Item4 Item5",
+		"PlayerStatsAdvSearchPanel/Item0: Toggle:Toggle Text:Text",
+		"PlayerStatsAdvSearchPanel/Item1: Toggle:Toggle Text:Text",
+		"PlayerStatsAdvSearchPanel/Item2: Toggle:Toggle InputField:InputField",
+		"PlayerStatsAdvSearchPanel/Item3: Toggle:Toggle",
+		"PlayerStatsAdvSearchPanel/Item4: Toggle:Toggle Text:Text",
+		"PlayerStatsAdvSearchPanel/Item5: Toggle:Toggle",
+		"TeamStatsAdvSearchPanel: Item0 Item1 Item2 Item3 Item4 Item5",
+		"TeamStatsAdvSearchPanel/Item0: Toggle:Toggle Text:Text",
+		"TeamStatsAdvSearchPanel/Item1: Toggle:Toggle Text:Text",
+		"TeamStatsAdvSearchPanel/Item2: Toggle:Toggle",
+		"TeamStatsAdvSearchPanel/Item3: Toggle:Toggle InputField:InputField",
+		"TeamStatsAdvSearchPanel/Item4: Toggle:Toggle InputField:InputField",
+		"TeamStatsAdvSearchPanel/Item5: Toggle:Toggle InputField:InputField",
 		"CompetitionScreen: DivText:Text _Comp0Button:Button _Comp1Button:Button _Comp2Button:Button CurrentDivSlider:Slider:1:1 CurrentDivText:Text CurrentGroupSlider:Slider:1:1 CurrentGroupText:Text ShowCompetitionButton CompetitionJoinButton:Button CompetitionPanel CompetitionFixturesPanel",
 		"CompetitionPanel: CompetitionArea",
 		"CompetitionFixturesPanel: CompetitionFixturesArea",
@@ -150,7 +165,7 @@ public static class Scenes
 		foreach (string line in layout)
 		{
 			string[] parts = line.Split(' ');
-			GameObject parent = named[parts[0].TrimEnd(':')];
+			GameObject parent = parts[0].Contains("/") ? Shell.Find(parts[0].TrimEnd(':')) : named[parts[0].TrimEnd(':')];
 			for (int i = 1; i < parts.Length; i++)
 			{
 				string token = parts[i];

@@ -337,8 +337,7 @@ public partial class MenuHandler : MonoBehaviour
 
 	public void MatchDetailsBackButtonClick ()
 	{
-		// At most one branch runs, because matchDetBackMenu holds a single value. Competitions
-		// only switches panels and does not rebuild items.
+		// At most one branch runs, because matchDetBackMenu holds a single value.
 		if (matchDetBackMenu == MatchDetBackMenu.Results)
 		{
 			ShowMenuItem(MenuItems.TeamScreen, 2);
@@ -357,6 +356,8 @@ public partial class MenuHandler : MonoBehaviour
 		{
 			ShowMenuItem(MenuItems.CompetitionScreen, 2);
 			ShowCompetitionScreenPanel(CompetitionScreenItem.Fixtures);
+			DeleteInstantiatedItems();
+			SetCompetitionFixtures();
 		}
 	}
 

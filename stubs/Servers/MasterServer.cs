@@ -556,7 +556,7 @@ public partial class MasterServer
 					m.Write(res.Count);
 					foreach (MsMatch x in res) { m.Write(x.id); m.Write(x.teams[0]); m.Write(x.teams[1]); m.Write((byte)x.score[0]); m.Write((byte)x.score[1]); }
 					m.Write(L.fixtures.Length);
-					foreach (int[] f in L.fixtures) { m.Write(L.slots[f[0]][0]); m.Write(L.slots[f[1]][0]); WriteDate(m, start.AddHours(f[2])); }
+					foreach (int[] f in L.fixtures) { m.Write(f[0]); m.Write(f[1]); WriteDate(m, start.AddHours(f[2])); } // table slots: bots have no team id
 				}
 				Send(c, m);
 				break;
@@ -602,7 +602,7 @@ public partial class MasterServer
 				{
 					MsTeam v = FindTeam(to);
 					if (v == null) break;
-					m.Write(v.name); m.Write(text); m.Write(u.name); m.Write(v.name);
+					m.Write(v.name); m.Write(text); m.Write(u.name); m.Write(t == null ? "" : t.name); // the sender's team names the reply tab
 					foreach (MsUser x in Members(v)) if (x != u) Send(x.conn, m);
 				}
 				else
