@@ -264,7 +264,7 @@ public class Shell
 		foreach (Component c in go.GetComponents<Component>())
 		{
 			string shown = null;
-			if (c is Text && ((Text)c).text != string.Empty) shown = "\"" + ((Text)c).text.Replace("\n", " | ").Replace("\r", "") + "\"";
+			if (c is Text && !string.IsNullOrEmpty(((Text)c).text)) shown = "\"" + ((Text)c).text.Replace("\n", " | ").Replace("\r", "") + "\"";
 			else if (c is InputField) shown = "[" + ((InputField)c).text.Replace("\n", " | ").Replace("\r", "") + "]";
 			else if (c is Toggle) shown = ((Toggle)c).isOn ? "[x]" : "[ ]";
 			else if (c is Slider) shown = "=" + ((Slider)c).value + " (" + ((Slider)c).minValue + ".." + ((Slider)c).maxValue + ")";
