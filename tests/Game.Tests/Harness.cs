@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Reflection;
 using System.Threading;
 using Lidgren.Network;
@@ -18,14 +21,14 @@ public sealed class Run : IDisposable
 {
 	public StandInServers servers;
 	public Shell shell = new Shell();
+	static Dictionary<FieldInfo, object> initial = new Dictionary<FieldInfo, object>();
 	Thread pump;
 	volatile bool stop;
 
 	public Run(bool withServers = true, int balanceServerPort = 14243)
 	{
 		Engine.Reset();
-		typeof(StaticData).TypeInitializer.Invoke(null, null);
-		typeof(StaticListData).TypeInitializer.Invoke(null, null);
+		foreach (KeyValuePair<FieldInfo, object> field in initial) field.Key.SetValue(null, Copy(field.Value));
 		Engine.PlayerPrefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
 		if (withServers)
 		{
@@ -36,6 +39,24 @@ public sealed class Run : IDisposable
 		Scenes.balanceServerPort = balanceServerPort;
 		Engine.BuildScene = Scenes.Build;
 		Engine.LoadScene("Menu");
+	}
+
+	// The session and list data as the program starts, taken before any test runs and put back
+	// for every run.
+	[ModuleInitializer]
+	internal static void TakeInitialData()
+	{
+		foreach (Type type in new[] { typeof(StaticData), typeof(StaticListData) })
+		{
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Static)) initial[field] = Copy(field.GetValue(null));
+		}
+	}
+
+	static object Copy(object value)
+	{
+		if (value is Array) return ((Array)value).Clone();
+		if (value is IList) return Activator.CreateInstance(value.GetType(), value);
+		return value;
 	}
 
 	public void Do(params string[] commands)
