@@ -67,10 +67,9 @@ namespace UnityEngine
 		{
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
-			foreach (GameObject g in Roots.ToArray()) AwakeTree(g);
 			List<MonoBehaviour> live = new List<MonoBehaviour>();
 			foreach (GameObject g in SceneObjects()) foreach (Component c in g.components) if (c is MonoBehaviour m) live.Add(m);
-			foreach (MonoBehaviour m in live) if (!m.started && Runs(m)) { m.started = true; Call(m, "Start"); }
+			foreach (MonoBehaviour m in live) if (!m.started && Runs(m)) { Awake(m); m.started = true; Call(m, "Start"); }
 			foreach (string method in new[] { "Update", "FixedUpdate", "LateUpdate" })
 				foreach (MonoBehaviour m in live) if (m.started && Runs(m)) Call(m, method);
 			keysDown.Clear();
