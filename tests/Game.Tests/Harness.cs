@@ -64,6 +64,35 @@ public sealed class Run : IDisposable
 		foreach (string command in commands) shell.Execute(command);
 	}
 
+	/// <summary>
+	/// Waits for the login screen, connected to the master server.
+	/// </summary>
+	public void LoginScreen()
+	{
+		Until(() => Script<ClientToMS>().client?.ConnectionStatus == NetConnectionStatus.Connected && Shown("LoginScreen") && !Shown("ConnectingScreen"), "the login screen");
+	}
+
+	/// <summary>
+	/// Logs in from the login screen as a user types it, and waits for the top panel.
+	/// </summary>
+	public void LogIn(string user, string password)
+	{
+		LoginScreen();
+		Do("type UsernameInputField " + user, "type PasswordInputField " + password, "call MenuHandler.LoginClick false");
+		Until(() => Shown("TopPanel"), user + " to log in");
+	}
+
+	/// <summary>
+	/// A run logged in as the user; disposed again when the login fails.
+	/// </summary>
+	public static Run As(string user, string password)
+	{
+		Run run = new Run();
+		try { run.LogIn(user, password); }
+		catch { run.Dispose(); throw; }
+		return run;
+	}
+
 	public void Console(string line)
 	{
 		lock (servers) servers.Command(line);
@@ -119,4 +148,48 @@ public sealed class Run : IDisposable
 		Engine.Reset();
 		File.Delete(Engine.PlayerPrefsFile);
 	}
+}
+
+/// <summary>
+/// Another user: a plain client logged in to the master server, keeping the packet types it got
+/// (chat as "45 type receiver: message from sender").
+/// </summary>
+public sealed class Peer : IDisposable
+{
+	NetClient client = new NetClient(new NetPeerConfiguration("NSMobile"));
+	public List<string> got = new List<string>();
+
+	public Peer(Run run, string name, string password)
+	{
+		client.Start();
+		client.Connect("127.0.0.1", 14244);
+		run.Until(() => { Poll(); return client.ConnectionStatus == NetConnectionStatus.Connected; }, name + " to connect");
+		Send((byte)NetMSOutPacketTypes.LoginRequest, name, password, (byte)0);
+		run.Until(() => { Poll(); return got.Contains("6"); }, name + " to log in");
+	}
+
+	public void Send(params object[] fields)
+	{
+		NetOutgoingMessage m = client.CreateMessage();
+		foreach (object f in fields)
+		{
+			if (f is byte) m.Write((byte)f);
+			else if (f is int) m.Write((int)f);
+			else m.Write((string)f);
+		}
+		client.SendMessage(m, NetDeliveryMethod.ReliableOrdered, 0);
+	}
+
+	public void Poll()
+	{
+		NetIncomingMessage m;
+		while ((m = client.ReadMessage()) != null)
+		{
+			if (m.MessageType != NetIncomingMessageType.Data) continue;
+			byte type = m.ReadByte();
+			got.Add(type != 45 ? "" + type : "45 " + m.ReadByte() + " " + m.ReadString() + ": " + m.ReadString() + " from " + m.ReadString());
+		}
+	}
+
+	public void Dispose() { client.Shutdown(""); }
 }

@@ -17,14 +17,9 @@ public class LoginTests
 	static string Field(string name) { return Shell.Find(name).GetComponent<InputField>().text; }
 	static bool Play() { return Run.Shown("TopPanel") && Run.Shown("PlayScreen") && GameObject.FindGameObjectsWithTag("TrainingServerItem").Length == 2; }
 
-	static void LoginScreen(Run run)
-	{
-		run.Until(() => Run.Script<ClientToMS>().client?.ConnectionStatus == NetConnectionStatus.Connected && Run.Shown("LoginScreen") && !Run.Shown("ConnectingScreen"), "the login screen");
-	}
-
 	static void Login(Run run, string name, string password, string method = "LoginClick false")
 	{
-		LoginScreen(run);
+		run.LoginScreen();
 		run.Do("type UsernameInputField " + name, "type PasswordInputField " + password, "call MenuHandler." + method);
 	}
 
@@ -44,7 +39,7 @@ public class LoginTests
 			PlayerPrefs.SetString("NSMobilePassword", "marek123");
 			run.Frames(1f / 60f);
 			Assert.Equal("Connecting to balance server...", Run.Text("ConnectingScreenText"));
-			LoginScreen(run);
+			run.LoginScreen();
 			Assert.Equal("Marek", Field("UsernameInputField"));
 			Assert.Equal("marek123", Field("PasswordInputField"));
 			Assert.False(Run.Shown("TopPanel"));
@@ -109,7 +104,7 @@ public class LoginTests
 		{
 			string[][] refused = {
 				new[] { "\"  \"", "pw" }, new[] { "bob", "\" \"" }, new[] { "abcdefghijklmnop", "pw" }, new[] { "bob", "1234567890123456" } };
-			LoginScreen(run);
+			run.LoginScreen();
 			foreach (string method in new[] { "RegisterClick", "LoginClick false" })
 				foreach (string[] f in refused)
 					run.Do("type UsernameInputField " + f[0], "type PasswordInputField " + f[1], "call MenuHandler." + method);

@@ -23,8 +23,7 @@ public class MatchTests
 		Run run = new Run();
 		try
 		{
-			run.Until(() => Run.Script<ClientToMS>().client?.ConnectionStatus == NetConnectionStatus.Connected && Run.Shown("LoginScreen"), "the login screen");
-			run.Do("type UsernameInputField Marek", "type PasswordInputField marek123", "call MenuHandler.LoginClick false");
+			run.LogIn("Marek", "marek123");
 			run.Until(() => Shell.Find("TrainingServersArea").transform.childCount > 1, "the training rooms");
 			lock (run.servers) setup?.Invoke(Room(run));
 			run.Do("call MenuHandler." + click + " trainingServerItem(Clone)");

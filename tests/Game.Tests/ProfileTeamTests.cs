@@ -13,15 +13,6 @@ public class ProfileTeamTests
 {
 	const string Png16x12 = "iVBORw0KGgoAAAANSUhEUgAAABAAAAAMCAIAAADkharWAAAAG0lEQVR42mP4//8/Q9QJ4kkGklSDyFEbRogNACumi7CToD2bAAAAAElFTkSuQmCC";
 
-	static Run Login(string name, string password)
-	{
-		Run run = new Run();
-		run.Until(() => Run.Script<ClientToMS>().client != null && Run.Shown("LoginScreen"), "the login screen");
-		run.Do("type UsernameInputField " + name, "type PasswordInputField " + password, "call MenuHandler.LoginClick false");
-		run.Until(() => Run.Shown("TopPanel"), "the login");
-		return run;
-	}
-
 	// Blanks the text, runs the commands and waits until the server's reply fills it in.
 	static void Reply(Run run, string text, string expected, params string[] commands)
 	{
@@ -76,7 +67,7 @@ public class ProfileTeamTests
 	[Fact]
 	public void M9_OwnProfileThenAnotherUsersProfile()
 	{
-		using (Run run = Login("Marek", "marek123"))
+		using (Run run = Run.As("Marek", "marek123"))
 		{
 			Profile(run, "Marek", "call MenuHandler.OwnUserClick");
 			Assert.Equal("Striker from Poprad.", Menu.userTextInputField.text);
@@ -104,7 +95,7 @@ public class ProfileTeamTests
 	[Fact]
 	public void CareerSumsTheRowsAndALeftTeamThatWasDeletedShowsRed()
 	{
-		using (Run run = Login("Kenji", "kenji123"))
+		using (Run run = Run.As("Kenji", "kenji123"))
 		{
 			Team(run, "Tokyo Wave", "call MenuHandler.OwnTeamClick");
 			// The last member leaves: the team is deleted, reason 7 clears the session's team and opens the profile.
@@ -129,7 +120,7 @@ public class ProfileTeamTests
 	[Fact]
 	public void InvitesReachTheUserWhoJoinsOneTeamAndMayNotAcceptASecond()
 	{
-		using (Run run = Login("Tom", "tom123"))
+		using (Run run = Run.As("Tom", "tom123"))
 		{
 			Profile(run, "Anna", "call MenuHandler.UserClick " + Search(run, "Anna", false));
 			Assert.True(Run.Shown("UserInviteButton"));
@@ -169,7 +160,7 @@ public class ProfileTeamTests
 	[Fact]
 	public void SettingsShowTheLookFromTheSlidersButOnlyVipMaySaveIt()
 	{
-		using (Run run = Login("Jana", "jana123"))
+		using (Run run = Run.As("Jana", "jana123"))
 		{
 			Profile(run, "Jana", "call MenuHandler.OwnUserClick");
 			run.Do("call MenuHandler.UserSettingsButtonClick");
@@ -218,7 +209,7 @@ public class ProfileTeamTests
 		File.WriteAllText(Path.Combine(folder, "notes.txt"), "not an image");
 		try
 		{
-			using (Run run = Login("Anna", "anna123"))
+			using (Run run = Run.As("Anna", "anna123"))
 			{
 				Profile(run, "Anna", "call MenuHandler.OwnUserClick");
 				run.Do("type UserProfilePanel/InputField \"Free on weekends.\"", "call MenuHandler.SaveUserText UserProfilePanel/InputField");
@@ -256,7 +247,7 @@ public class ProfileTeamTests
 		Engine.Platform = RuntimePlatform.Android;
 		try
 		{
-			using (Run run = Login("Jana", "jana123"))
+			using (Run run = Run.As("Jana", "jana123"))
 			{
 				Profile(run, "Jana", "call MenuHandler.OwnUserClick");
 				run.Do("call MenuHandler.GetVipClick");
@@ -279,7 +270,7 @@ public class ProfileTeamTests
 	[Fact]
 	public void CreateTeamRefusesAMissingLocationAndATakenNameThenOpensTheNewTeam()
 	{
-		using (Run run = Login("Anna", "anna123"))
+		using (Run run = Run.As("Anna", "anna123"))
 		{
 			run.Do("call MenuHandler.InfoMsgOKClick", "call MenuHandler.OwnTeamClick", "call MenuHandler.CreateTeamClick");
 			Assert.True(Run.Shown("CreateTeamScreen"));
@@ -302,7 +293,7 @@ public class ProfileTeamTests
 	[Fact]
 	public void M11_TeamHomeWithKitsAndLocationRecordsAndAnotherTeam()
 	{
-		using (Run run = Login("Marek", "marek123"))
+		using (Run run = Run.As("Marek", "marek123"))
 		{
 			Team(run, "Tatra Eagles", "call MenuHandler.OwnTeamClick");
 			Assert.Equal("Marek Europe 1040", Run.Text("TeamHomePanel/Founder/TextWhite") + " " + Run.Text("TeamHomePanel/Location/TextWhite") + " " + Run.Text("TeamHomePanel/Rank/TextWhite"));
@@ -340,7 +331,7 @@ public class ProfileTeamTests
 	[Fact]
 	public void RoleChangeAndOwnerPassAreForAdminsAndTheOwner()
 	{
-		using (Run run = Login("Marek", "marek123"))
+		using (Run run = Run.As("Marek", "marek123"))
 		{
 			Team(run, "Tatra Eagles", "call MenuHandler.OwnTeamClick");
 			Players(run);
@@ -382,7 +373,7 @@ public class ProfileTeamTests
 	[Fact]
 	public void KickAndLeaveAskFirstAndTheOwnerMayNotLeaveMembersBehind()
 	{
-		using (Run run = Login("Lucas", "lucas123"))
+		using (Run run = Run.As("Lucas", "lucas123"))
 		{
 			Team(run, "Rio Stars", "call MenuHandler.OwnTeamClick");
 			Players(run);
@@ -412,7 +403,7 @@ public class ProfileTeamTests
 	[Fact]
 	public void TeamInvitesListAndCancelTheRightOne()
 	{
-		using (Run run = Login("Marek", "marek123"))
+		using (Run run = Run.As("Marek", "marek123"))
 		{
 			Profile(run, "Tom", "call MenuHandler.UserClick " + Search(run, "Tom", false));
 			run.Do("call MenuHandler.InviteClick UserProfilePanel/UsernameText");
@@ -436,7 +427,7 @@ public class ProfileTeamTests
 		File.WriteAllBytes(Path.Combine(folder, "crest.png"), Convert.FromBase64String(Png16x12));
 		try
 		{
-			using (Run run = Login("Marek", "marek123"))
+			using (Run run = Run.As("Marek", "marek123"))
 			{
 				Team(run, "Tatra Eagles", "call MenuHandler.OwnTeamClick");
 				run.Do("call MenuHandler.TeamSettingsClick");
@@ -486,7 +477,7 @@ public class ProfileTeamTests
 	[Fact]
 	public void JoinWithoutInviteOnlyWhereAllowedAndOnlyWithoutATeam()
 	{
-		using (Run run = Login("Anna", "anna123"))
+		using (Run run = Run.As("Anna", "anna123"))
 		{
 			Team(run, "Tatra Eagles", "call MenuHandler.TeamClick " + Search(run, "Tatra Eagles", true));
 			Assert.False(Run.Shown("TeamJoinButton"));

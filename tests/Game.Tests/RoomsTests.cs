@@ -13,20 +13,19 @@ using Xunit;
 public class RoomsTests : IDisposable
 {
 	Run run;
-	List<NetClient> others = new List<NetClient>();
+	List<Peer> others = new List<Peer>();
 
 	public void Dispose()
 	{
-		foreach (NetClient c in others) c.Shutdown("");
+		foreach (Peer other in others) other.Dispose();
 		run?.Dispose();
 	}
 
 	void LogIn(string user)
 	{
 		run?.Dispose();
-		run = new Run();
-		run.Until(() => Run.Script<ClientToMS>().client?.ConnectionStatus == NetConnectionStatus.Connected, "the master server");
-		run.Do("type UsernameInputField " + user, "type PasswordInputField " + user.ToLower() + "123", "call MenuHandler.LoginClick false");
+		run = null;
+		run = Run.As(user, user.ToLower() + "123");
 		run.Until(() => Rows("TrainingServersArea").Length == 2, "the training rooms");
 		run.Frames(0.5f); // the login asks for the list twice
 	}
@@ -34,20 +33,7 @@ public class RoomsTests : IDisposable
 	// Another user online: a plain client logged in to the master server.
 	void Online(string user)
 	{
-		NetClient c = new NetClient(new NetPeerConfiguration("NSMobile"));
-		others.Add(c);
-		c.Start();
-		c.Connect("127.0.0.1", 14244);
-		run.Until(() => { c.ReadMessage(); return c.ConnectionStatus == NetConnectionStatus.Connected; }, user + " to connect");
-		NetOutgoingMessage m = c.CreateMessage();
-		m.Write((byte)NetMSOutPacketTypes.LoginRequest); m.Write(user); m.Write(user.ToLower() + "123"); m.Write((byte)0);
-		c.SendMessage(m, NetDeliveryMethod.ReliableOrdered, 0);
-		bool done = false;
-		run.Until(() => {
-			NetIncomingMessage r;
-			while ((r = c.ReadMessage()) != null) done |= r.MessageType == NetIncomingMessageType.Data && r.PeekByte() == 6;
-			return done;
-		}, user + " to log in");
+		others.Add(new Peer(run, user, user.ToLower() + "123"));
 	}
 
 	static Transform[] Rows(string area)

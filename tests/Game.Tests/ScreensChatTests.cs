@@ -14,61 +14,6 @@ using Xunit;
 /// </summary>
 public class ScreensChatTests
 {
-	class Peer : IDisposable
-	{
-		NetClient client = new NetClient(new NetPeerConfiguration("NSMobile"));
-		public List<string> got = new List<string>();
-
-		public Peer(Run run, string name, string password)
-		{
-			client.Start();
-			client.Connect("127.0.0.1", 14244);
-			run.Until(() => { Poll(); return client.ConnectionStatus == NetConnectionStatus.Connected; }, name + " to connect");
-			Send((byte)1, name, password, (byte)0);
-			run.Until(() => { Poll(); return got.Contains("6"); }, name + " to log in");
-		}
-
-		public void Send(params object[] fields)
-		{
-			NetOutgoingMessage m = client.CreateMessage();
-			foreach (object f in fields)
-			{
-				if (f is byte) m.Write((byte)f);
-				else if (f is int) m.Write((int)f);
-				else m.Write((string)f);
-			}
-			client.SendMessage(m, NetDeliveryMethod.ReliableOrdered, 0);
-		}
-
-		public void Poll()
-		{
-			NetIncomingMessage m;
-			while ((m = client.ReadMessage()) != null)
-			{
-				if (m.MessageType != NetIncomingMessageType.Data) continue;
-				byte type = m.ReadByte();
-				got.Add(type != 45 ? "" + type : "45 " + m.ReadByte() + " " + m.ReadString() + ": " + m.ReadString() + " from " + m.ReadString());
-			}
-		}
-
-		public void Dispose() { client.Shutdown(""); }
-	}
-
-	static Run Start(string user, string password)
-	{
-		Run run = new Run();
-		try { Login(run, user, password); }
-		catch { run.Dispose(); throw; }
-		return run;
-	}
-
-	static void Login(Run run, string user, string password)
-	{
-		run.Until(() => Run.Script<ClientToMS>().client?.ConnectionStatus == NetConnectionStatus.Connected && Run.Shown("LoginScreen"), "the login screen");
-		run.Do("type UsernameInputField " + user, "type PasswordInputField " + password, "call MenuHandler.LoginClick false");
-		run.Until(() => Run.Shown("TopPanel"), user + " to log in");
-	}
-
 	static List<Transform> Rows(string area)
 	{
 		Transform t = Shell.Find(area).transform;
@@ -125,7 +70,7 @@ public class ScreensChatTests
 	[Fact]
 	public void TeamResultsPageAndOpenAMatchWithItsStatsAndPlayersThenGoBack()
 	{
-		using (Run run = Start("Marek", "marek123"))
+		using (Run run = Run.As("Marek", "marek123"))
 		{
 			AddOldMatches(run, 8);
 			run.Do("call MenuHandler.OwnTeamClick");
@@ -170,7 +115,7 @@ public class ScreensChatTests
 	[Fact]
 	public void DetailsFromRecordsGoBackToRecordsAndRowsWithoutAMatchOrTeamAskNothing()
 	{
-		using (Run run = Start("Marek", "marek123"))
+		using (Run run = Run.As("Marek", "marek123"))
 		{
 			run.Do("call MenuHandler.OwnTeamClick");
 			run.Until(() => Run.Shown("TeamHomePanel"), "the team screen");
@@ -194,7 +139,7 @@ public class ScreensChatTests
 	[Fact]
 	public void QuickSearchListsPlayersThenTeamsAndSaysWhenNothingIsFound()
 	{
-		using (Run run = Start("Marek", "marek123"))
+		using (Run run = Run.As("Marek", "marek123"))
 		{
 			InputField search = Shell.Find("QuickSearchInputField").GetComponent<InputField>();
 			run.Do("type QuickSearchInputField \" a \"", "call MenuHandler.QuickSearch QuickSearchInputField");
@@ -230,7 +175,7 @@ public class ScreensChatTests
 	[Fact]
 	public void AdvancedSearchSendsTheTickedDialogChoices()
 	{
-		using (Run run = Start("Marek", "marek123"))
+		using (Run run = Run.As("Marek", "marek123"))
 		{
 			run.Do("call MenuHandler.TopPanelPlayerStatsButtonClick", "call MenuHandler.PlayerStatsAdvSearchButtonClick", "call MenuHandler.AdvSearchNationality");
 			Assert.True(Run.Shown("AdvSearchDialog"));
@@ -257,7 +202,7 @@ public class ScreensChatTests
 	[Fact]
 	public void StatsSortByTheClickedColumnAndMarkItAndTeamRecordsOpen()
 	{
-		using (Run run = Start("Marek", "marek123"))
+		using (Run run = Run.As("Marek", "marek123"))
 		{
 			MenuHandler menu = Run.Script<MenuHandler>();
 			run.Do("call MenuHandler.TopPanelPlayerStatsButtonClick");
@@ -288,7 +233,7 @@ public class ScreensChatTests
 	[Fact]
 	public void CompetitionTableFixturesByLocationAndSlidersAndDetailsBackToTheFixtures()
 	{
-		using (Run run = Start("Marek", "marek123"))
+		using (Run run = Run.As("Marek", "marek123"))
 		{
 			MenuHandler menu = Run.Script<MenuHandler>();
 			run.Do("call MenuHandler.CompetitionsClick");
@@ -332,7 +277,7 @@ public class ScreensChatTests
 	[Fact]
 	public void JoiningALeaguePutsTheTeamInTheTableButNeedsAPlayedMatch()
 	{
-		using (Run run = Start("Lucas", "lucas123"))
+		using (Run run = Run.As("Lucas", "lucas123"))
 		{
 			run.Do("call MenuHandler.CompetitionsClick");
 			run.Until(() => Run.Shown("CompetitionJoinButton"), "the join button");
@@ -344,7 +289,7 @@ public class ScreensChatTests
 			Assert.False(Run.Shown("CompetitionJoinButton"));
 
 			run.Do("call MenuHandler.Logout");
-			Login(run, "Anna", "anna123");
+			run.LogIn("Anna", "anna123");
 			run.Do("call MenuHandler.InfoMsgOKClick", "call MenuHandler.OwnTeamClick", "type CreateTeamInputField \"Alps FC\"", "toggle CreateTeamLocationToggle0 on", "call MenuHandler.CreateTeamClick");
 			run.Until(() => StaticData.teamname == "Alps FC", "the new team");
 			run.Do("call MenuHandler.CompetitionsClick");
@@ -358,7 +303,7 @@ public class ScreensChatTests
 	[Fact]
 	public void ReasonSevenLeavesTheTeamForTheProfileAndEightClosesTheUploadMessage()
 	{
-		using (Run run = Start("Jana", "jana123"))
+		using (Run run = Run.As("Jana", "jana123"))
 		{
 			run.Do("call MenuHandler.LeaveTeamClick", "call MenuHandler.ConfirmLeaveTeamClick 1");
 			run.Until(() => StaticData.tID == 0 && Run.Shown("UserProfilePanel"), "the own profile without a team");
@@ -379,7 +324,7 @@ public class ScreensChatTests
 	[Fact]
 	public void PlayersByNationListMostPlayersFirstAndRedrawWithoutDoubling()
 	{
-		using (Run run = Start("Marek", "marek123"))
+		using (Run run = Run.As("Marek", "marek123"))
 		{
 			run.Do("call MenuHandler.MiscClick");
 			run.Until(() => Run.Shown("StartScreen") && Rows("PlrsByNationArea").Count == 6, "players by nation");
@@ -394,7 +339,7 @@ public class ScreensChatTests
 	[Fact]
 	public void ChatPublicTeamAndDirectWithUnreadCountsSwitchingOpeningAndClosing()
 	{
-		using (Run run = Start("Marek", "marek123"))
+		using (Run run = Run.As("Marek", "marek123"))
 		using (Peer jana = new Peer(run, "Jana", "jana123"))
 		{
 			run.Until(() => Run.Text("PlrsOnlineText") == "Players online: 2", "the online count");
@@ -437,7 +382,7 @@ public class ScreensChatTests
 	[Fact]
 	public void NoticesOfVipOnlineCountInviteOwnTeamAndMatchAndAnotherTeamsChat()
 	{
-		using (Run run = Start("Anna", "anna123"))
+		using (Run run = Run.As("Anna", "anna123"))
 		{
 			Notice(run, "You have invite. See My Profile->Invites", "the waiting invite");
 			Assert.Equal(new DateTime(2000, 1, 1), StaticData.ownVipExpire);
