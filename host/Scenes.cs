@@ -124,6 +124,12 @@ public static class Scenes
 		menuHandler.teamResultItem.AddComponent<ResultDetails>();
 		menuHandler.competitionFixturesItem.AddComponent<ResultDetails>();
 		menuHandler.chatItem.AddComponent<ChatItem>();
+		// The location toggles are read as one choice: each three in a toggle group on their panel.
+		foreach (string toggles in new[] { "ChallengeLocationToggle", "CreateTeamLocationToggle" })
+		{
+			ToggleGroup group = named[toggles + "0"].transform.parent.gameObject.AddComponent<ToggleGroup>();
+			for (int i = 0; i < 3; i++) named[toggles + i].GetComponent<Toggle>().group = group;
+		}
 		clientToBS.menuHandler = menuHandler;
 		clients.GetComponent<ClientToMS>().menuHandler = menuHandler;
 		clients.GetComponent<ClientToGS>().menuHandler = menuHandler;

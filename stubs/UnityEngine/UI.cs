@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UI: plain state holders for Text, Image, Button, InputField, Slider and Toggle
-// (no drawing, no UI events).
+// (no drawing, no UI events), and ToggleGroup, which keeps one toggle of a group on.
 namespace UnityEngine.UI
 {
 	public class Graphic : Behaviour
@@ -50,7 +50,23 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable
 	{
-		public bool isOn;
+		bool on;
+		public ToggleGroup group;
+		public bool isOn
+		{
+			get { return on; }
+			set { on = value; if (value && group != null) group.NotifyToggleOn(this); }
+		}
+	}
+
+	public class ToggleGroup : Behaviour
+	{
+		// A toggle of the group switched on switches the group's other toggles off.
+		public void NotifyToggleOn(Toggle toggle)
+		{
+			foreach (GameObject g in Engine.SceneObjects())
+				foreach (Toggle t in g.GetComponents<Toggle>()) if (t != toggle && t.group == this) t.isOn = false;
+		}
 	}
 }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Lidgren.Network;
 using UnityEngine;
 using UnityEngine.UI;
@@ -279,5 +280,27 @@ public class RoomsTests : IDisposable
 		Assert.True(Run.Shown("ChallengePanel"));
 		run.Frames(1f);
 		Assert.Equal(rooms, count());
+	}
+
+	[Fact]
+	public void ASecondChallengeAfterOneElsewhereTicksAndSendsTheTeamsOwnLocation()
+	{
+		LogIn("Marek");
+		Online("Tom");
+		Action challenge = () => {
+			run.Do("call MenuHandler.OnlineTeamsClick");
+			run.Until(() => Rows("OnlineTeamsArea").Length == 2, "the online teams");
+			run.Do("call MenuHandler.ChallengeClick " + Id(Rows("OnlineTeamsArea")[1].Find("TeamnameText")));
+			run.Until(() => Run.Shown("ChallengePanel"), "the challenge panel");
+		};
+		challenge();
+		run.Do("toggle ChallengeLocationToggle2 on", "call MenuHandler.StartChallengeClick");
+		run.Until(() => Server(g => g.rooms.FindAll(r => r.roomType == RoomType.Challenge).Count) == 1, "the first match");
+		run.Do("call MenuHandler.InfoMsgOKClick");
+		challenge();
+		Assert.Equal("True False False", string.Join(" ", new[] { 0, 1, 2 }.Select(i => Shell.Find("ChallengeLocationToggle" + i).GetComponent<Toggle>().isOn)));
+		run.Do("call MenuHandler.StartChallengeClick");
+		run.Until(() => Server(g => g.rooms.FindAll(r => r.roomType == RoomType.Challenge).Count) == 2, "the second match");
+		Assert.Equal("2 0", Server(g => string.Join(" ", g.rooms.FindAll(r => r.roomType == RoomType.Challenge).ConvertAll(r => r.location))));
 	}
 }
