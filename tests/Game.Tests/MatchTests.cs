@@ -274,6 +274,14 @@ public class MatchTests
 				Assert.Same(sg.radarDotSprites[1, 1], MM.playerScripts[1, 2].radarDot.GetComponent<Image>().sprite);
 				// homeSide 0: the keepers' dots are swapped.
 				Assert.Same(sg.radarDotSprites[1, 1], MM.keeperScripts[0].radarDot.GetComponent<Image>().sprite);
+				// Once a snapshot has placed them, Marek (skin 1) and the away keeper stand in their team's frames.
+				run.Until(() => MM.playerTransform[0, 0].position.x != 999f, "a snapshot");
+				run.Frames(0.1f);
+				Sprite marek = MM.playerScripts[0, 0].spriteRenderer.sprite, keeper = MM.keeperScripts[1].spriteRenderer.sprite;
+				Assert.Same(sg.standingSpritesH[1][0], marek);
+				AssertColor(200 / 255f - 0.2f, 30 / 255f - 0.2f, 30 / 255f - 0.2f, marek.texture.GetPixel(12, 150));
+				Assert.Same(sg.standingGKSpritesA[0], keeper);
+				AssertColor(30 / 255f, 60 / 255f, 200 / 255f, keeper.texture.GetPixel(3, 20));
 				Assert.Equal(0, Engine.ErrorCount);
 			}
 		}
