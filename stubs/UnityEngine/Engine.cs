@@ -20,6 +20,7 @@ namespace UnityEngine
 
 		internal static List<Component> building;
 		internal static string pendingScene;
+		static float fixedTimeLeft;
 		internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>();
 		internal static bool[] mouse = new bool[3];
 		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -39,7 +40,7 @@ namespace UnityEngine
 			Roots.Clear();
 			building = null; pendingScene = null; LoadedScene = null; QuitRequested = false;
 			keysDown.Clear(); keysHeld.Clear(); mouse = new bool[3]; MousePosition = Vector3.zero; Touches = new Touch[0];
-			Time.time = Time.deltaTime = 0; ErrorCount = 0;
+			Time.time = Time.deltaTime = fixedTimeLeft = 0; ErrorCount = 0;
 			PlayerPrefs.values = null; Resources.cache.Clear();
 		}
 
@@ -70,7 +71,10 @@ namespace UnityEngine
 			List<MonoBehaviour> live = new List<MonoBehaviour>();
 			foreach (GameObject g in SceneObjects()) foreach (Component c in g.components) if (c is MonoBehaviour m) live.Add(m);
 			foreach (MonoBehaviour m in live) if (!m.started && Runs(m)) { Awake(m); m.started = true; Call(m, "Start"); }
-			foreach (string method in new[] { "Update", "FixedUpdate", "LateUpdate" })
+			// As in Unity: FixedUpdate once for every whole fixed step the frame has passed, then Update and LateUpdate once.
+			for (fixedTimeLeft += deltaTime; fixedTimeLeft >= Time.fixedDeltaTime; fixedTimeLeft -= Time.fixedDeltaTime)
+				foreach (MonoBehaviour m in live) if (m.started && Runs(m)) Call(m, "FixedUpdate");
+			foreach (string method in new[] { "Update", "LateUpdate" })
 				foreach (MonoBehaviour m in live) if (m.started && Runs(m)) Call(m, method);
 			keysDown.Clear();
 			if (pendingScene != null) LoadScene(pendingScene);

@@ -15,7 +15,7 @@ public class LoginTests
 	static object F(object o, string name) { return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o); }
 	static NetServer Ms(Run run) { return (NetServer)F(run.servers.masterServer, "server"); }
 	static string Field(string name) { return Shell.Find(name).GetComponent<InputField>().text; }
-	static bool Play() { return Run.Shown("TopPanel") && Run.Shown("PlayScreen") && GameObject.FindGameObjectsWithTag("TrainingServerItem").Length == 2; }
+	static bool Play() { return Run.Shown("TopPanel") && Run.Shown("PlayScreen") && GameObject.FindGameObjectsWithTag("TrainingServerItem").Length == 3; }
 
 	static void Login(Run run, string name, string password, string method = "LoginClick false")
 	{
@@ -158,7 +158,7 @@ public class LoginTests
 			List<string> rooms = new List<string>(), tabs = new List<string>();
 			foreach (GameObject g in GameObject.FindGameObjectsWithTag("TrainingServerItem")) rooms.Add(g.transform.Find("ServerNameText").GetComponent<Text>().text);
 			foreach (GameObject g in GameObject.FindGameObjectsWithTag("ChatItem")) tabs.Add(g.GetComponent<ChatItem>().receiver);
-			Assert.Equal(new[] { "Training 1001", "Training 1002" }, rooms);
+			Assert.Equal(new[] { "Training 1001", "Training 1002", "Training 1003" }, rooms);
 			Assert.Equal(new[] { "Public", "Tatra Eagles" }, tabs);
 			Assert.Equal(0, Engine.ErrorCount);
 		}

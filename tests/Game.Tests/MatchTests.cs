@@ -16,26 +16,26 @@ public class MatchTests
 {
 	static MatchManager MM { get { return Engine.LoadedScene == "Game" ? Run.Script<MatchManager>() : null; } }
 
-	// Logs Marek in and joins the first training room (1001) through the play settings panel (not VIP);
-	// setup may change the room on the server first.
-	static Run Join(Action<Room> setup = null, string click = "TrainingServerJoinClick")
+	// Logs Marek in and joins a training room (row 0: 1001) through the play settings panel (not VIP);
+	// setup may change the first room on the server first.
+	static Run Join(Action<Room> setup = null, string click = "TrainingServerJoinClick", int row = 0)
 	{
 		Run run = new Run();
 		try
 		{
 			run.LogIn("Marek", "marek123");
-			run.Until(() => Shell.Find("TrainingServersArea").transform.childCount > 1, "the training rooms");
+			run.Until(() => Shell.Find("TrainingServersArea").transform.childCount > 2, "the training rooms");
 			lock (run.servers) setup?.Invoke(Room(run));
-			run.Do("call MenuHandler." + click + " trainingServerItem(Clone)");
+			run.Do("call MenuHandler." + click + " #" + Shell.Find("TrainingServersArea").transform.GetChild(row).gameObject.GetInstanceID());
 			if (click == "TrainingServerJoinClick") run.Do("call MenuHandler.JoinToServer");
 			return run;
 		}
 		catch { run.Dispose(); throw; }
 	}
 
-	static Run InRoom(Action<Room> setup = null, string click = "TrainingServerJoinClick")
+	static Run InRoom(Action<Room> setup = null, string click = "TrainingServerJoinClick", int row = 0)
 	{
-		Run run = Join(setup, click);
+		Run run = Join(setup, click, row);
 		try { run.Until(() => MM != null && MM.isPlayersInstantiated && MM.playerScripts[0, 0].username == "Marek", "the roster"); }
 		catch { run.Dispose(); throw; }
 		return run;
@@ -387,13 +387,21 @@ public class MatchTests
 			Assert.False(MM.readyScreenPanel.activeSelf);
 			run.Console("period");
 			run.Until(() => MM.timeText.text == "45", "the second half");
+			// Over two minutes the client's clock keeps the server's pace: minutes per second of the
+			// frames' time against minutes per second of the server's own clock.
+			Func<float> server = () => { lock (run.servers) return Room(run).clock; };
+			run.Until(() => StaticData.time == 46, "minute 46");
+			float time = Time.time, clock = server();
+			System.Diagnostics.Stopwatch wall = System.Diagnostics.Stopwatch.StartNew();
+			run.Until(() => StaticData.time == 48, "minute 48");
+			Assert.InRange(2f / (Time.time - time) / ((server() - clock) / (float)wall.Elapsed.TotalSeconds), 0.9f, 1.1f);
 			// A minute is 334 fixed steps.
 			StaticData.time = 90;
-			run.Frames(335 / 60f);
+			run.Frames(335 * Time.fixedDeltaTime);
 			Assert.Equal("90+", MM.timeText.text);
 			run.Console("timer off");
 			run.Until(() => !StaticData.timerEnabled, "the timer off");
-			run.Frames(340 / 60f);
+			run.Frames(340 * Time.fixedDeltaTime);
 			Assert.Equal(91, StaticData.time);
 		}
 	}
@@ -549,7 +557,8 @@ public class MatchTests
 	[Fact]
 	public void G7_TheTestButtonsPlaceTheBallAndFillFakeNames()
 	{
-		using (Run run = InRoom(r => { r.maxPlayers = 6; r.slots = new RoomMember[2, 6]; }))
+		// The 6-a-side room (1003).
+		using (Run run = InRoom(row: 2))
 		{
 			run.Do("mouse -500 -500");
 			KickOff(run);
@@ -559,7 +568,7 @@ public class MatchTests
 			angle.value = 90f;
 			run.Do("call MatchManager.TestClick");
 			run.Until(() => Vector2.Distance(MM.ballTransform.position, new Vector2(2f, -1f)) < 0.001f, "the ball on the point");
-			lock (run.servers) Assert.Equal(90f, Room(run).ballAngle);
+			lock (run.servers) Assert.Equal(90f, run.servers.gameServer.rooms[2].ballAngle);
 			Assert.InRange(MM.ballScript.angle, 88.5f, 90f);
 			// An unknown id does nothing.
 			run.Do("call MatchManager.FakeStuff2 2");

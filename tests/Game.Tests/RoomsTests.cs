@@ -27,7 +27,7 @@ public class RoomsTests : IDisposable
 		run?.Dispose();
 		run = null;
 		run = Run.As(user, user.ToLower() + "123");
-		run.Until(() => Rows("TrainingServersArea").Length == 2, "the training rooms");
+		run.Until(() => Rows("TrainingServersArea").Length == 3, "the training rooms");
 		run.Frames(0.5f); // the login asks for the list twice
 	}
 
@@ -202,7 +202,7 @@ public class RoomsTests : IDisposable
 		LogIn("Marek");
 		Fill(1002);
 		run.Do("call MenuHandler.TrainingClick");
-		run.Until(() => Rows("TrainingServersArea").Length == 2 && Texts(Rows("TrainingServersArea")[1], "PlrsCountText") == "6/6", "the full room");
+		run.Until(() => Rows("TrainingServersArea").Length == 3 && Texts(Rows("TrainingServersArea")[1], "PlrsCountText") == "6/6", "the full room");
 		run.Do("call MenuHandler.TrainingServerJoinClick " + Id(Rows("TrainingServersArea")[1]));
 		// The look is a VIP choice.
 		run.Do("call MenuHandler.SaveUserSettings2");
