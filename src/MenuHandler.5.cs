@@ -327,12 +327,7 @@ public partial class MenuHandler : MonoBehaviour {
                 {
                     myPerson.transform.FindChild("PlayableText").GetComponent<Text>().text = "Yes";
                 }
-                // This writes the shifted time back into the shared array. Each call to this
-                // method adds the offset again, so a second call on the same downloaded data
-                // shifts the times twice. The playable check above must stay ahead of this line
-                // because it compares against the server clock.
-                StaticListData.competitionFixtureTime[i] = StaticListData.competitionFixtureTime[i].Add(timeDif);
-                myPerson.transform.FindChild("AutostartText").GetComponent<Text>().text = StaticListData.competitionFixtureTime[i].ToString("MMM d, yyyy HH:mm");
+                myPerson.transform.FindChild("AutostartText").GetComponent<Text>().text = StaticListData.competitionFixtureTime[i].Add(timeDif).ToString("MMM d, yyyy HH:mm");
             }
             
             // Reading preferredWidth here depends on the home text having been set above. That is

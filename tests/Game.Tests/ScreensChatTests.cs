@@ -275,6 +275,26 @@ public class ScreensChatTests
 	}
 
 	[Fact]
+	public void FixtureKickOffTimesAreShiftedByTheClockOffsetOnceHoweverOftenDrawn()
+	{
+		using (Run run = Run.As("Marek", "marek123"))
+		{
+			run.Do("call MenuHandler.CompetitionsClick");
+			run.Until(() => Run.Shown("CompetitionPanel"), "the table");
+			run.Do("call MenuHandler.CompetitionFixturesClick");
+			run.Until(() => Rows("CompetitionFixturesArea").Count == 6, "the fixtures");
+			// The player's clock nine hours ahead of the server's; the third fixture is not played yet.
+			StaticListData.competitionFixtureTimeNow = StaticListData.competitionFixtureServerTime.AddHours(9);
+			string kickOff = StaticListData.competitionFixtureTime[2].AddHours(9).ToString("MMM d, yyyy HH:mm");
+			for (int i = 0; i < 2; i++)
+			{
+				run.Do("call MenuHandler.CompetitionTableClick", "call MenuHandler.CompetitionFixturesClick");
+				Assert.Equal(kickOff, Rows("CompetitionFixturesArea")[2].FindChild("AutostartText").GetComponent<Text>().text);
+			}
+		}
+	}
+
+	[Fact]
 	public void JoiningALeaguePutsTheTeamInTheTableButNeedsAPlayedMatch()
 	{
 		using (Run run = Run.As("Lucas", "lucas123"))
