@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The iOS store counterpart of GooglePay. The menu only holds a reference to it; no iOS store
-/// is reachable from this build, so it is never enabled.
+/// is reachable from this build.
 /// </summary>
 public class ApplePay : MonoBehaviour {
-	public bool isStoreKitEnabled = false;
 }

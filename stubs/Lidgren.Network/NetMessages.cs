@@ -72,9 +72,6 @@ namespace Lidgren.Network
 		public short ReadInt16() { return BinaryPrimitives.ReadInt16LittleEndian(Take(2)); }
 		public ushort ReadUInt16() { return BinaryPrimitives.ReadUInt16LittleEndian(Take(2)); }
 		public int ReadInt32() { return BinaryPrimitives.ReadInt32LittleEndian(Take(4)); }
-		public uint ReadUInt32() { return BinaryPrimitives.ReadUInt32LittleEndian(Take(4)); }
-		public long ReadInt64() { return BinaryPrimitives.ReadInt64LittleEndian(Take(8)); }
-		public float ReadFloat() { return BinaryPrimitives.ReadSingleLittleEndian(Take(4)); }
 		public string ReadString() { return Encoding.UTF8.GetString(Take(ReadInt32())); }
 		public byte[] ReadBytes(int count) { return Take(count).ToArray(); }
 		public byte PeekByte() { byte b = ReadByte(); Position--; return b; }

@@ -20,13 +20,11 @@ namespace Lidgren.Network
 
 	public class NetConnection
 	{
-		static long lastId;
 		internal NetPeer owner;
 		internal LNL.NetPeer peer;
 		public NetConnectionStatus Status { get; internal set; }
 		public IPEndPoint RemoteEndPoint { get; internal set; }
 		public object Tag;
-		public long RemoteUniqueIdentifier { get; } = Interlocked.Increment(ref lastId);
 
 		internal NetConnection(NetPeer owner) { this.owner = owner; }
 
@@ -184,7 +182,6 @@ namespace Lidgren.Network
 		public NetServer(NetPeerConfiguration config) : base(config) { }
 
 		public List<NetConnection> Connections { get { return conns.FindAll(c => c.Status == NetConnectionStatus.Connected); } }
-		public int ConnectionsCount { get { return Connections.Count; } }
 
 		public NetSendResult SendMessage(NetOutgoingMessage msg, NetConnection recipient, NetDeliveryMethod method, int sequenceChannel)
 		{
@@ -199,6 +196,5 @@ namespace Lidgren.Network
 			return r;
 		}
 
-		public void SendToAll(NetOutgoingMessage msg, NetDeliveryMethod method) { SendMessage(msg, conns.ToArray(), method, 0); }
 	}
 }

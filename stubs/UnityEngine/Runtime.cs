@@ -85,13 +85,11 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return Engine.mouse[button]; }
 		public static Vector3 mousePosition { get { return Engine.MousePosition; } }
 		public static Touch[] touches { get { return Engine.Touches ?? new Touch[0]; } }
-		public static int touchCount { get { return touches.Length; } }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Log("" + message); }
-		public static void LogWarning(object message) { Engine.Log("Warning: " + message); }
 		public static void LogError(object message) { Engine.Log("Error: " + message); }
 	}
 

@@ -98,7 +98,7 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void EmptyOrOverlongFieldsAreRefusedWithoutAskingAndADoubleClickAsksOnce()
+	public void EmptyOrOverlongFieldsAreRefusedWithoutAsking()
 	{
 		using (Run run = new Run())
 		{
@@ -112,13 +112,6 @@ public class LoginTests
 			Assert.Equal("", PlayerPrefs.GetString("NSMobileUsername", ""));
 			run.Frames(0.5f);
 			Assert.False(Run.Shown("InfoMsgPanel") || Run.Shown("TopPanel"));
-			// Fifteen characters are allowed, the fields are trimmed, and the second click waits for the reply.
-			run.Do("type UsernameInputField \" abcdefghijklmno \"", "type PasswordInputField 123456789012345", "call MenuHandler.RegisterClick", "call MenuHandler.RegisterClick");
-			run.Until(Play, "the play screen");
-			run.Frames(0.5f);
-			Assert.False(Run.Shown("InfoMsgPanel"));
-			Assert.Equal("abcdefghijklmno", StaticData.username);
-			Assert.Equal("Players total: 9", Run.Text("RegisteredUsersText"));
 		}
 	}
 

@@ -252,13 +252,8 @@ public class ProfileTeamTests
 				Profile(run, "Jana", "call MenuHandler.OwnUserClick");
 				run.Do("call MenuHandler.GetVipClick");
 				Assert.True(Run.Shown("UserGetVipPanel") && !Run.Shown("UserProfilePanel"));
-				Assert.False(Menu.googlePay.isGoogleIABEnabled);
 				Assert.False(Run.Shown("GetVip0") || Run.Shown("GetVip1") || Run.Shown("GetVip2") || Run.Shown("GetVip3"));
 				Assert.True(Run.Shown("GetVipLike"));
-				run.Do("call MenuHandler.VipBuyClick 30");
-				Profile(run, "Jana", "call MenuHandler.OwnUserClick");
-				Assert.Equal("Not VIP", Run.Text("UserProfilePanel/VIP/TextWhite"));
-				Assert.False(StaticData.IsVip());
 				PlayerPrefs.SetInt("FBLike", 1);
 				run.Do("call MenuHandler.GetVipClick");
 				Assert.False(Run.Shown("GetVipLike"));

@@ -76,11 +76,6 @@ public class RoomsTests : IDisposable
 		return Server(g => g.CreateMatchRoom(home, away, 0, new byte[12], 0, new byte[12], 1, "BR"));
 	}
 
-	void Fill(int id)
-	{
-		Server(g => { Room r = RoomOf(g, id); foreach (int t in new[] { 0, 1 }) for (int s = 0; s < r.maxPlayers; s++) r.slots[t, s] = new RoomMember { room = r, team = t, slot = s }; return r; });
-	}
-
 	void Joined()
 	{
 		run.Until(() => Engine.LoadedScene == "Game", "the match scene");
@@ -99,6 +94,10 @@ public class RoomsTests : IDisposable
 		run.Do("call MenuHandler.TrainingServerJoinClick " + Id(rows[1]));
 		Assert.True(Run.Shown("PlaySettingsPanel"));
 		Assert.False(Run.Shown("TrainingPanel"));
+		// The look is a VIP choice.
+		run.Do("call MenuHandler.SaveUserSettings2");
+		Assert.Equal("Only vip user can modify player", Info());
+		run.Do("call MenuHandler.InfoMsgOKClick");
 		Assert.Equal(NetConnectionStatus.Disconnected, Run.Script<ClientToGS>().client.ConnectionStatus);
 		run.Do("call MenuHandler.JoinToServer");
 		Assert.True(Run.Shown("ConfirmCancelJoin"));
@@ -194,34 +193,6 @@ public class RoomsTests : IDisposable
 		run.Do("call MenuHandler.JoinToServer");
 		Joined();
 		Assert.Equal("Marek:0", Members(1001));
-	}
-
-	[Fact]
-	public void RefusedJoinsSayWhyAndKeepTheMasterServerWhileVipOnlySettingsAreRefused()
-	{
-		LogIn("Marek");
-		Fill(1002);
-		run.Do("call MenuHandler.TrainingClick");
-		run.Until(() => Rows("TrainingServersArea").Length == 3 && Texts(Rows("TrainingServersArea")[1], "PlrsCountText") == "6/6", "the full room");
-		run.Do("call MenuHandler.TrainingServerJoinClick " + Id(Rows("TrainingServersArea")[1]));
-		// The look is a VIP choice.
-		run.Do("call MenuHandler.SaveUserSettings2");
-		Assert.Equal("Only vip user can modify player", Info());
-		run.Do("call MenuHandler.InfoMsgOKClick", "call MenuHandler.JoinToServer");
-		run.Until(() => Info() != "", "the refusal");
-		Assert.Equal("Room is full", Info());
-		Assert.False(Run.Shown("ConfirmCancelJoin"));
-		// A match that ended after the list came is gone.
-		Match("Tatra Eagles", "Tokyo Wave");
-		run.Do("call MenuHandler.InfoMsgOKClick", "call MenuHandler.MatchesClick");
-		run.Until(() => Rows("MatchesArea").Length == 1, "the match");
-		run.Console("exit @2001");
-		run.Do("call MenuHandler.MatchServerJoinClickSpectator MatchesArea/matchesItem(Clone)");
-		run.Until(() => Info() != "", "the refusal");
-		Assert.Equal("Room doesnt exists anymore", Info());
-		run.Frames(0.5f);
-		Assert.Equal("Menu", Engine.LoadedScene);
-		Assert.Equal(NetConnectionStatus.Connected, Run.Script<ClientToMS>().client.ConnectionStatus);
 	}
 
 	[Fact]

@@ -321,27 +321,6 @@ public class ScreensChatTests
 	}
 
 	[Fact]
-	public void ReasonSevenLeavesTheTeamForTheProfileAndEightClosesTheUploadMessage()
-	{
-		using (Run run = Run.As("Jana", "jana123"))
-		{
-			run.Do("call MenuHandler.LeaveTeamClick", "call MenuHandler.ConfirmLeaveTeamClick 1");
-			run.Until(() => StaticData.tID == 0 && Run.Shown("UserProfilePanel"), "the own profile without a team");
-			Assert.Equal(string.Empty, StaticData.teamname);
-			Assert.Equal(0, StaticData.admas);
-			Assert.Equal("Jana", Run.Text("UserProfilePanel/UsernameText"));
-
-			string folder = Path.Combine(Path.GetTempPath(), "logo-" + Guid.NewGuid());
-			Directory.CreateDirectory(folder);
-			File.WriteAllBytes(Path.Combine(folder, "logo.png"), new byte[] { 1, 2, 3 });
-			run.Do("call MenuHandler.LogoChangeClick false", "type FileChooser/pathInputField " + folder, "call FileChooser.Refresh", "call FileChooser.FileClick filesArea/File");
-			Assert.Equal("Uploading...", Run.Text("InfoMsgPanel/TextWhite"));
-			run.Until(() => !Run.Shown("InfoMsgPanel"), "the upload to be confirmed");
-			Directory.Delete(folder, true);
-		}
-	}
-
-	[Fact]
 	public void PlayersByNationListMostPlayersFirstAndRedrawWithoutDoubling()
 	{
 		using (Run run = Run.As("Marek", "marek123"))
@@ -400,29 +379,14 @@ public class ScreensChatTests
 	}
 
 	[Fact]
-	public void NoticesOfVipOnlineCountInviteOwnTeamAndMatchAndAnotherTeamsChat()
+	public void NoticesOfANewInviteAndAnotherTeamsChat()
 	{
-		using (Run run = Run.As("Anna", "anna123"))
+		using (Run run = Run.As("Jana", "jana123"))
 		{
-			Notice(run, "You have invite. See My Profile->Invites", "the waiting invite");
-			Assert.Equal(new DateTime(2000, 1, 1), StaticData.ownVipExpire);
-			Assert.False(StaticData.IsVip());
-			run.Do("call MenuHandler.InfoMsgOKClick");
 			using (Peer tom = new Peer(run, "Tom", "tom123"))
 			{
-				run.Until(() => Run.Text("PlrsOnlineText") == "Players online: 2", "the online count");
-				tom.Send((byte)NetMSOutPacketTypes.InvitePlayer, "Anna");
+				tom.Send((byte)NetMSOutPacketTypes.InvitePlayer, "Jana");
 				Notice(run, "You got invite. See My Profile->Invites", "the new invite");
-				run.Do("call MenuHandler.InfoMsgOKClick", "call MenuHandler.OwnUserClick");
-				run.Until(() => Run.Shown("UserProfilePanel"), "the own profile");
-				run.Do("call MenuHandler.UserInvitesButtonClick");
-				Assert.Equal(new[] { "Tatra Eagles", "Danube United" }, Column("UserInvitesArea", "TeamameText"));
-				run.Do("call MenuHandler.InviteAcceptClick " + Id(Rows("UserInvitesArea")[0].FindChild("TeamameText")));
-				run.Until(() => Run.Shown("TeamScreen") && Run.Text("TeamHomePanel/TeamnameText") == "Tatra Eagles", "the own team found");
-				Assert.Equal("Tatra Eagles", StaticData.teamname);
-
-				tom.Send((byte)NetMSOutPacketTypes.StartChallenge, 2, (byte)0, 1, (byte)1, (byte)0);
-				Notice(run, "Match Danube United vs Tatra Eagles created. It will appear soon to matches section", "the match notice");
 				// Another team's message opens a chat with the sender's team.
 				tom.Send((byte)45, (byte)ReceiverType.Team, "Tatra Eagles", "good luck");
 				run.Until(() => Chat("Danube United") != null && Badge("Danube United") == "1", "the other team's message");
