@@ -75,7 +75,7 @@ public class Shell
 		"  button <0|1|2> on|off      press or release a mouse button\n" +
 		"  touch [<x> <y> <Began|Moved|Stationary|Ended>]...   set the touches (none: lift all)\n" +
 		"  wait <seconds>             let the frames run\n" +
-		"  screen                     print the active objects with their texts, fields, toggles and sliders\n" +
+		"  screen                     print the active objects with their texts, fields, toggles, sliders and buttons\n" +
 		"  quit";
 
 	public void Execute(string line)
@@ -246,7 +246,7 @@ public class Shell
 	/// <summary>
 	/// The active objects as an indented tree: #id, name, game components in angle brackets, then
 	/// the position of an object carrying one, "text" of a Text (when not empty), [text] of an
-	/// InputField, [x] or [ ] of a Toggle, =value of a Slider.
+	/// InputField, [x] or [ ] of a Toggle, =value of a Slider, (button) of a Button.
 	/// Objects with nothing to show below the second level are left out.
 	/// </summary>
 	public string Screen()
@@ -268,9 +268,10 @@ public class Shell
 			else if (c is InputField) shown = "[" + ((InputField)c).text.Replace("\n", " | ").Replace("\r", "") + "]";
 			else if (c is Toggle) shown = ((Toggle)c).isOn ? "[x]" : "[ ]";
 			else if (c is Slider) shown = "=" + ((Slider)c).value + " (" + ((Slider)c).minValue + ".." + ((Slider)c).maxValue + ")";
+			else if (c is Button) shown = "(button)";
 			else if (c is MonoBehaviour && c.GetType().Assembly != typeof(Text).Assembly) shown = "<" + c.GetType().Name + ">" + ((Vector2)go.transform.position == Vector2.zero ? "" : " at " + go.transform.position.x.ToString("0.00", CultureInfo.InvariantCulture) + "," + go.transform.position.y.ToString("0.00", CultureInfo.InvariantCulture));
 			if (shown == null) continue;
-			if (c is Selectable && !((Selectable)c).interactable) shown += " (disabled)";
+			if (c is Selectable && (!((Selectable)c).interactable || !((Selectable)c).enabled)) shown += " (disabled)";
 			line.Append(" " + shown);
 			content = true;
 		}

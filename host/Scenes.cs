@@ -27,20 +27,20 @@ public static class Scenes
 		"MatchesPanel: MatchesArea",
 		"OnlineTeamsPanel: OnlineTeamsArea",
 		"ChallengePanel: HomeText:Text AwayText:Text KitHome KitAway ChallengeLocationToggle0:Toggle ChallengeLocationToggle1:Toggle ChallengeLocationToggle2:Toggle",
-		"PlaySettingsPanel: OutlookSlider:Slider:0:5 BodySizeSlider:Slider:0:2 VipOption0 VipOption1 VipOption2 VipOption3 VipOptionLike PlaySettingsSaveButton:Button",
-		"UserScreen: _UserProfileButton:Button _UserCareerButton:Button _UserInvitesButton:Button _UserSettingsButton:Button UserInvitesButton UserSettingsButton UserSendMsgButton UserInviteButton UserLeaveTeamButton UserProfilePanel UserCareerPanel UserInvitesPanel UserSettingsPanel UserGetVipPanel",
+		"PlaySettingsPanel: OutlookSlider:Slider:0:5 BodySizeSlider:Slider:0:2 VipOption0:Button VipOption1:Button VipOption2:Button VipOption3:Button VipOptionLike:Button PlaySettingsSaveButton:Button",
+		"UserScreen: _UserProfileButton:Button _UserCareerButton:Button _UserInvitesButton:Button _UserSettingsButton:Button UserInvitesButton:Button UserSettingsButton:Button UserSendMsgButton:Button UserInviteButton:Button UserLeaveTeamButton:Button UserProfilePanel UserCareerPanel UserInvitesPanel UserSettingsPanel UserGetVipPanel",
 		"UserProfilePanel: UsernameText:Text InputField:InputField=userTextInputField UserLogoImage:Image UserLogoChangeButton:Button SameIPArea",
 		"UserCareerPanel: UserCareerArea UserCareerTotal UserCareerTrainingStats",
 		"UserInvitesPanel: UserInvitesArea",
-		"UserSettingsPanel: OutlookSlider:Slider:0:5 BodySizeSlider:Slider:0:2 LookingForTeamToggle:Toggle UserSettingsSaveButton",
-		"UserGetVipPanel: GetVip0 GetVip1 GetVip2 GetVip3 GetVipLike",
-		"TeamScreen: _TeamHomeButton:Button _TeamPlayersButton:Button _TeamResultsButton:Button _TeamRecordsButton:Button _TeamInvitesButton:Button _TeamSettingsButton:Button TeamInvitesButton TeamJoinButton TeamSettingsButton TeamHomePanel TeamPlayersPanel TeamInvitesPanel TeamResultsPanel TeamRecordsPanel TeamSettingsPanel",
+		"UserSettingsPanel: OutlookSlider:Slider:0:5 BodySizeSlider:Slider:0:2 LookingForTeamToggle:Toggle UserSettingsSaveButton:Button",
+		"UserGetVipPanel: GetVip0:Button GetVip1:Button GetVip2:Button GetVip3:Button GetVipLike:Button",
+		"TeamScreen: _TeamHomeButton:Button _TeamPlayersButton:Button _TeamResultsButton:Button _TeamRecordsButton:Button _TeamInvitesButton:Button _TeamSettingsButton:Button TeamInvitesButton:Button TeamJoinButton:Button TeamSettingsButton:Button TeamHomePanel TeamPlayersPanel TeamInvitesPanel TeamResultsPanel TeamRecordsPanel TeamSettingsPanel",
 		"TeamHomePanel: TeamnameText:Text InputField:InputField=teamTextInputField LogoImage:Image TeamLogoChangeButton:Button KitHome KitAway",
 		"TeamPlayersPanel: TeamPlayersArea",
 		"TeamInvitesPanel: TeamInvitesArea",
 		"TeamResultsPanel: TeamResultsArea NextButton:Button PrevButton:Button",
 		"TeamRecordsPanel: BiggestWin:ResultDetails BiggestLose:ResultDetails HighestScore:ResultDetails",
-		"TeamSettingsPanel: KitHome KitAway SliderHomeKit:Slider:0:3 SliderAwayKit:Slider:0:3 ToggleHome:Toggle ToggleAway:Toggle ToggleAllowJoinWithoutInvite:Toggle TeamSettingsSaveButton",
+		"TeamSettingsPanel: KitHome KitAway SliderHomeKit:Slider:0:3 SliderAwayKit:Slider:0:3 ToggleHome:Toggle ToggleAway:Toggle ToggleAllowJoinWithoutInvite:Toggle TeamSettingsSaveButton:Button",
 		"CreateTeamScreen: CreateTeamInputField:InputField AllowJoiningWithoutInviteToggle:Toggle CreateTeamLocationToggle0:Toggle CreateTeamLocationToggle1:Toggle CreateTeamLocationToggle2:Toggle",
 		"QuickSearchScreen: QuickSearchPlayersButton:Button QuickSearchTeamsButton:Button QuickSearchPlayersPanel QuickSearchTeamsPanel",
 		"QuickSearchPlayersPanel: QuickSearchPlayersArea",
@@ -63,7 +63,7 @@ public static class Scenes
 		"TeamStatsAdvSearchPanel/Item3: Toggle:Toggle InputField:InputField",
 		"TeamStatsAdvSearchPanel/Item4: Toggle:Toggle InputField:InputField",
 		"TeamStatsAdvSearchPanel/Item5: Toggle:Toggle InputField:InputField",
-		"CompetitionScreen: DivText:Text _Comp0Button:Button _Comp1Button:Button _Comp2Button:Button CurrentDivSlider:Slider:1:1 CurrentDivText:Text CurrentGroupSlider:Slider:1:1 CurrentGroupText:Text ShowCompetitionButton CompetitionJoinButton:Button CompetitionPanel CompetitionFixturesPanel",
+		"CompetitionScreen: DivText:Text _Comp0Button:Button _Comp1Button:Button _Comp2Button:Button CurrentDivSlider:Slider:1:1 CurrentDivText:Text CurrentGroupSlider:Slider:1:1 CurrentGroupText:Text ShowCompetitionButton:Button CompetitionJoinButton:Button CompetitionPanel CompetitionFixturesPanel",
 		"CompetitionPanel: CompetitionArea",
 		"CompetitionFixturesPanel: CompetitionFixturesArea",
 		"MatchDetailsScreen: _ResultOverviewButton:Button _ResultStatsButton:Button _ResultHomeButton:Button _ResultAwayButton:Button MatchDetailsOverviewPanel MatchDetailsStatsPanel MatchDetailsPlayersPanel",
@@ -72,14 +72,14 @@ public static class Scenes
 		"MatchDetailsPlayersPanel: MatchDetailsPlayersArea",
 		"StartScreen: PlrsByNationArea",
 		"ChatPanel: ChatSideArea ChatMessagesInputField:InputField ChatPanelStuff",
-		"ChatPanelStuff: ChatInputField:InputField ChatShowButton ChatCloseButton",
-		"InfoMsgPanel: TextWhite:Text Button",
+		"ChatPanelStuff: ChatInputField:InputField ChatShowButton:Button ChatCloseButton:Button",
+		"InfoMsgPanel: TextWhite:Text Button:Button",
 		"Button: Text:Text",
 	};
 
 	static readonly string[] gameLayout = {
-		"MatchManager: ReadyScreenPanel -StatsPanel -ScorePanel -Radar TimeText:Text InfoText:Text -ChangeTeamLiveButton=changeTeamButtonLive2 -CameraFollowButton ChatToggleButton SoundToggleButton QuitButton -PowerBarSlider:Slider -ChatArea -Pad:Pad -MobileButton0:MobileButton=mobileButtons[0] -MobileButton1:MobileButton=mobileButtons[1] -MobileButton2:MobileButton=mobileButtons[2]",
-		"ReadyScreenPanel: ReadyTeamname0:Text ReadyTeamname1:Text ReadyTeam0 ReadyTeam1 ReadyButton ChangeTeamButton=changeTeamButtonReadyScreen AutostartText:Text AdmasInfoText:Text",
+		"MatchManager: ReadyScreenPanel -StatsPanel -ScorePanel -Radar TimeText:Text InfoText:Text -ChangeTeamLiveButton:Button=changeTeamButtonLive2 -CameraFollowButton:Button ChatToggleButton:Button SoundToggleButton:Button QuitButton:Button -PowerBarSlider:Slider -ChatArea -Pad:Pad -MobileButton0:MobileButton=mobileButtons[0] -MobileButton1:MobileButton=mobileButtons[1] -MobileButton2:MobileButton=mobileButtons[2]",
+		"ReadyScreenPanel: ReadyTeamname0:Text ReadyTeamname1:Text ReadyTeam0 ReadyTeam1 ReadyButton:Button ChangeTeamButton:Button=changeTeamButtonReadyScreen AutostartText:Text AdmasInfoText:Text",
 		"ScorePanel: TeamText0:Text=teamText[0] ScoreText0:Text=scoreText[0] ScoreText1:Text=scoreText[1] TeamText1:Text=teamText[1]",
 		"ChatToggleButton: ChatToggleImage:Image",
 		"ChatArea: ChatInputField:InputField ChatInputFieldUserTeam:InputField ChatButton0:Image=chatButtonImages[0] ChatButton1:Image=chatButtonImages[1] ChatButton2:Image=chatButtonImages[2] ChatButton3:Image=chatButtonImages[3] ChatButton4:Image=chatButtonImages[4] ChatText0:Text=chatTexts[0] ChatText1:Text=chatTexts[1] ChatText2:Text=chatTexts[2] ChatText3:Text=chatTexts[3] ChatText4:Text=chatTexts[4] ChatText5:Text=chatTexts[5] ChatText6:Text=chatTexts[6] ChatText7:Text=chatTexts[7] ChatText8:Text=chatTexts[8]",
@@ -124,6 +124,12 @@ public static class Scenes
 		menuHandler.teamResultItem.AddComponent<ResultDetails>();
 		menuHandler.competitionFixturesItem.AddComponent<ResultDetails>();
 		menuHandler.chatItem.AddComponent<ChatItem>();
+		// The row buttons that the code hides or disables.
+		foreach (string button in new[] { "matchesItem/Button", "onlineTeamItem/ChallengeButton", "teamPlayerItem/KickButton", "teamPlayerItem/AdmasButton", "teamInviteItem/Button", "competitionFixturesItem/Button" })
+		{
+			GameObject prefab = (GameObject)typeof(MenuHandler).GetField(button.Split('/')[0]).GetValue(menuHandler);
+			prefab.transform.Find(button.Split('/')[1]).gameObject.AddComponent<Button>();
+		}
 		// The location toggles are read as one choice: each three in a toggle group on their panel.
 		foreach (string toggles in new[] { "ChallengeLocationToggle", "CreateTeamLocationToggle" })
 		{

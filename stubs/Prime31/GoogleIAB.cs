@@ -15,6 +15,12 @@ public static class GoogleIAB
 	{
 	}
 
+	// Nothing is bought: the store answers again that billing is not supported.
+	public static void purchaseProduct(string sku, string developerPayload)
+	{
+		GoogleIABManager.RaiseBillingNotSupported("Google Play billing is not available in this build");
+	}
+
 	// Nothing was ever bought, so there is nothing to consume.
 	public static void consumeProducts(string[] skus)
 	{
