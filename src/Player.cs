@@ -64,8 +64,9 @@ public class Player : MonoBehaviour {
 		if (fallen) { sheets = tID == 0 ? g.fallingSpritesH : g.fallingSpritesA; shadows = g.fallingShadowSprites; step = fallFrameID; }
 		else if (slideTackle) { sheets = tID == 0 ? g.slideSpritesH : g.slideSpritesA; shadows = g.slideShadowSprites; step = slideFrameID; }
 		else if (speed > 0f) { sheets = tID == 0 ? g.runSpritesH : g.runSpritesA; shadows = g.runShadowSprites; step = runFrameID; }
-		spriteRenderer.sprite = Frame(sheets[skin], directions, direction, step, !fallen && !slideTackle);
-		if (shadowRenderer != null) shadowRenderer.sprite = Frame(shadows, directions, direction, step, !fallen && !slideTackle);
+		bool loop = !fallen && !slideTackle;
+		spriteRenderer.sprite = Frame(sheets[skin], directions, direction, step, loop);
+		if (shadowRenderer != null) shadowRenderer.sprite = Frame(shadows, directions, direction, step, loop);
 	}
 
 	/// <summary>

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using LNL = LiteNetLib;
 
 namespace Lidgren.Network
@@ -195,6 +194,5 @@ namespace Lidgren.Network
 				if (SendMessage(msg, c, method, sequenceChannel) == NetSendResult.Sent) r = NetSendResult.Sent;
 			return r;
 		}
-
 	}
 }

@@ -76,6 +76,15 @@ public class RoomsTests : IDisposable
 		return Server(g => g.CreateMatchRoom(home, away, 0, new byte[12], 0, new byte[12], 1, "BR"));
 	}
 
+	// Opens the challenge panel against the second online team.
+	void OpenChallenge()
+	{
+		run.Do("call MenuHandler.OnlineTeamsClick");
+		run.Until(() => Rows("OnlineTeamsArea").Length == 2, "the online teams");
+		run.Do("call MenuHandler.ChallengeClick " + Id(Rows("OnlineTeamsArea")[1].Find("TeamnameText")));
+		run.Until(() => Run.Shown("ChallengePanel"), "the challenge panel");
+	}
+
 	void Joined()
 	{
 		run.Until(() => Engine.LoadedScene == "Game", "the match scene");
@@ -229,10 +238,7 @@ public class RoomsTests : IDisposable
 		Func<int> count = () => Server(g => g.rooms.Count);
 		Action<int> challenge = (toggles) => {
 			rooms = count();
-			run.Do("call MenuHandler.OnlineTeamsClick");
-			run.Until(() => Rows("OnlineTeamsArea").Length == 2, "the online teams");
-			run.Do("call MenuHandler.ChallengeClick " + Id(Rows("OnlineTeamsArea")[1].Find("TeamnameText")));
-			run.Until(() => Run.Shown("ChallengePanel"), "the challenge panel");
+			OpenChallenge();
 			for (int i = 0; i < 3; i++) run.Do("toggle ChallengeLocationToggle" + i + ((toggles >> i & 1) == 1 ? " on" : " off"));
 		};
 		challenge(0b011);
@@ -258,20 +264,16 @@ public class RoomsTests : IDisposable
 	{
 		LogIn("Marek");
 		Online("Tom");
-		Action challenge = () => {
-			run.Do("call MenuHandler.OnlineTeamsClick");
-			run.Until(() => Rows("OnlineTeamsArea").Length == 2, "the online teams");
-			run.Do("call MenuHandler.ChallengeClick " + Id(Rows("OnlineTeamsArea")[1].Find("TeamnameText")));
-			run.Until(() => Run.Shown("ChallengePanel"), "the challenge panel");
-		};
-		challenge();
+		// The locations of the challenge matches made so far.
+		Func<string> locations = () => Server(g => string.Join(" ", g.rooms.FindAll(r => r.roomType == RoomType.Challenge).ConvertAll(r => r.location)));
+		OpenChallenge();
 		run.Do("toggle ChallengeLocationToggle2 on", "call MenuHandler.StartChallengeClick");
-		run.Until(() => Server(g => g.rooms.FindAll(r => r.roomType == RoomType.Challenge).Count) == 1, "the first match");
+		run.Until(() => locations() == "2", "the first match");
 		run.Do("call MenuHandler.InfoMsgOKClick");
-		challenge();
+		OpenChallenge();
 		Assert.Equal("True False False", string.Join(" ", new[] { 0, 1, 2 }.Select(i => Shell.Find("ChallengeLocationToggle" + i).GetComponent<Toggle>().isOn)));
 		run.Do("call MenuHandler.StartChallengeClick");
-		run.Until(() => Server(g => g.rooms.FindAll(r => r.roomType == RoomType.Challenge).Count) == 2, "the second match");
-		Assert.Equal("2 0", Server(g => string.Join(" ", g.rooms.FindAll(r => r.roomType == RoomType.Challenge).ConvertAll(r => r.location))));
+		run.Until(() => locations().Split(' ').Length == 2, "the second match");
+		Assert.Equal("2 0", locations());
 	}
 }
