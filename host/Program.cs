@@ -74,6 +74,7 @@ public class Shell
 		"  mouse <x> <y>              move the mouse (screen pixels, from the lower left)\n" +
 		"  button <0|1|2> on|off      press or release a mouse button\n" +
 		"  touch [<x> <y> <Began|Moved|Stationary|Ended>]...   set the touches (none: lift all)\n" +
+		"  pause on|off               send the app to the background or bring it back, as a phone does\n" +
 		"  wait <seconds>             let the frames run\n" +
 		"  screen                     print the active objects with their texts, fields, toggles, sliders and buttons\n" +
 		"  quit";
@@ -96,6 +97,7 @@ public class Shell
 				case "mouse": Engine.MousePosition = new Vector3(Number(words[1]), Number(words[2]), 0f); break;
 				case "button": Engine.SetMouseButton(int.Parse(words[1]), words[2] == "on"); break;
 				case "touch": Touches(words); break;
+				case "pause": Engine.Pause(words[1] == "on"); break;
 				case "wait": busyUntil = Time.time + Number(words[1]); break;
 				case "screen": Console.Write(Screen()); break;
 				case "quit": Engine.QuitRequested = true; break;

@@ -381,8 +381,8 @@ public class ClientToGS : MonoBehaviour {
 		string plInfoMessage=string.Empty;
 		byte plInfoStatus=0;
 		RoomState roomState;
-		// Buffers and read loops use the StaticData.maxPlayers already held. The player count per
-		// team in this packet must equal it.
+		// Buffers and read loops use the StaticData.maxPlayers already held. A packet with another
+		// player count per team does not fit the spawned players and is ignored.
 		string[,] playerNations=new string[2,StaticData.maxPlayers];
 		string[,] playerUsernames=new string[2,StaticData.maxPlayers];
 		int[,] playerUniquePIDs=new int[2,StaticData.maxPlayers];
@@ -394,6 +394,7 @@ public class ClientToGS : MonoBehaviour {
 		byte[,] playerNumber=new byte[2,StaticData.maxPlayers];
 		byte[,,] playerShoeID=new byte[2,StaticData.maxPlayers,3];
 		try{maxPlayers=inmsg.ReadByte();}catch{return;}
+		if(maxPlayers!=StaticData.maxPlayers)return;
 		try{plInfoMessage=inmsg.ReadString();}catch{return;}
 		try{plInfoStatus=inmsg.ReadByte();}catch{return;}
 		try{roomState=(RoomState)inmsg.ReadByte();}catch{return;}

@@ -256,9 +256,8 @@ public class MatchManager : MonoBehaviour
             SendChatMessage();
         }
 
-        // GetKey holds true for as long as Escape is down, so quitting may be triggered on several
-        // frames in a row.
-        if (Input.GetKey(KeyCode.Escape))
+        // Only the frame Escape goes down quits, so holding it does not quit again.
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             QuitButtonClick();
         }
@@ -334,9 +333,9 @@ public class MatchManager : MonoBehaviour
 
     void OnApplicationPause(bool pauseStatus)
     {
-        // On mobile, any pause or resume callback leaves the match and returns to the menu, and
-        // the game-server connection is dropped.
-        if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+        // On mobile, going to the background leaves the match and returns to the menu, and the
+        // game-server connection is dropped. The resume call (false), also made once at start, keeps it.
+        if (pauseStatus && (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer))
         {
             QuitButtonClick();
         }
@@ -560,7 +559,8 @@ public class MatchManager : MonoBehaviour
         int pID = -1;
         int tID = -1;
         // This loop has no flag to leave the outer loop. If the same uniquePID appeared in both
-        // teams, the team 1 match would win. If the ID is never found, tID and pID stay -1.
+        // teams, the team 1 match would win. If the ID is never found, tID and pID stay -1 and the
+        // touch shoot arrow is left alone.
         for (int i = 0; i < 2; i++)
         {
             for (int j = 0; j < StaticData.maxPlayers; j++)
@@ -589,7 +589,7 @@ public class MatchManager : MonoBehaviour
             // The power is reset only once, on the first step after all three buttons are
             // released. The powerBar > 0 check stops the arrow from being hidden again on every
             // idle step.
-            if (!mobileButtons[0].IsClicked() && !mobileButtons[1].IsClicked() && !mobileButtons[2].IsClicked() && powerBar > 0f)
+            if (!mobileButtons[0].IsClicked() && !mobileButtons[1].IsClicked() && !mobileButtons[2].IsClicked() && powerBar > 0f && pID != -1)
             {
                 powerBar = 0f;
                 playerScripts[tID, pID].SetShootArrowEnabled(false, powerBar, pad.GetPosition(), pad.GetDistance());
@@ -612,7 +612,7 @@ public class MatchManager : MonoBehaviour
         }
         else
         {
-            if (!StaticData.isSpectator)
+            if (!StaticData.isSpectator && pID != -1)
             {
                 if (mobileButtons[0].IsClicked() || mobileButtons[1].IsClicked() || mobileButtons[2].IsClicked())
                 {
@@ -766,10 +766,10 @@ public class MatchManager : MonoBehaviour
 
         float possH = 50f;
         float possA = 50f;
-        // If either side has zero possession, the display falls back to 50/50. This also avoids
+        // With no possession yet on either side, the display falls back to 50/50. This also avoids
         // dividing by a zero total. Example: counts 30 and 90 give 100/120*30 = 25% home and 75%
         // away.
-        if (StaticData.possession[0] > 0 && StaticData.possession[1] > 0)
+        if (StaticData.possession[0] + StaticData.possession[1] > 0)
         {
             int overall = StaticData.possession[0] + StaticData.possession[1];
             possH = 100f / overall * StaticData.possession[0];

@@ -40,7 +40,7 @@ public partial class MenuHandler : MonoBehaviour {
         }
 
         PlayerPrefs.SetString("NSMobileUsername", un);
-        PlayerPrefs.SetString("NSMobilePassword", pw);
+        PlayerPrefs.SetString("NSMobilePassword", string.Empty);
         StaticData.username = un;
         StaticData.password = pw;
         
@@ -80,7 +80,7 @@ public partial class MenuHandler : MonoBehaviour {
             return;
         }
         PlayerPrefs.SetString("NSMobileUsername", un);
-        PlayerPrefs.SetString("NSMobilePassword", pw);
+        PlayerPrefs.SetString("NSMobilePassword", string.Empty);
         StaticData.username = un;
         StaticData.password = pw;
         

@@ -273,10 +273,10 @@ public partial class MenuHandler : MonoBehaviour {
 			row.FindChild("HomeScoreText").GetComponent<Text>().text = string.Empty + StaticListData.recordHomeScore[0];
 			row.FindChild("AwayScoreText").GetComponent<Text>().text = string.Empty + StaticListData.recordAwayScore[0];
 			row.FindChild("RankChangeText").GetComponent<Text>().text = string.Empty + StaticListData.recordRankChange[0];
-			// Colours are only set for non-zero values and are not reset in the blank branch, so a
-			// colour from an earlier fill can remain on a reused row.
+			// Every value sets the colour, so a reused row keeps none from an earlier fill.
 			if (StaticListData.recordRankChange[0] > 0) row.FindChild("RankChangeText").GetComponent<Text>().color = _green;
 			if (StaticListData.recordRankChange[0] < 0) row.FindChild("RankChangeText").GetComponent<Text>().color = _red;
+			if (StaticListData.recordRankChange[0] == 0) row.FindChild("RankChangeText").GetComponent<Text>().color = _white;
 
 			
 			homeTeamMinAnchor = row.FindChild("HomeTeamText").GetComponent<RectTransform>().anchorMin.x;
@@ -310,6 +310,7 @@ public partial class MenuHandler : MonoBehaviour {
 			row.FindChild("RankChangeText").GetComponent<Text>().text = string.Empty + StaticListData.recordRankChange[1];
 			if (StaticListData.recordRankChange[1] > 0) row.FindChild("RankChangeText").GetComponent<Text>().color = _green;
 			if (StaticListData.recordRankChange[1] < 0) row.FindChild("RankChangeText").GetComponent<Text>().color = _red;
+			if (StaticListData.recordRankChange[1] == 0) row.FindChild("RankChangeText").GetComponent<Text>().color = _white;
 
 
 
@@ -344,6 +345,7 @@ public partial class MenuHandler : MonoBehaviour {
 			row.FindChild("RankChangeText").GetComponent<Text>().text = string.Empty + StaticListData.recordRankChange[2];
 			if (StaticListData.recordRankChange[2] > 0) row.FindChild("RankChangeText").GetComponent<Text>().color = _green;
 			if (StaticListData.recordRankChange[2] < 0) row.FindChild("RankChangeText").GetComponent<Text>().color = _red;
+			if (StaticListData.recordRankChange[2] == 0) row.FindChild("RankChangeText").GetComponent<Text>().color = _white;
 
 
 			homeTeamMinAnchor = row.FindChild("HomeTeamText").GetComponent<RectTransform>().anchorMin.x;

@@ -904,13 +904,13 @@ public partial class MenuHandler : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// If nothing has been saved yet, both keys fall back to empty strings. The input fields are
+	/// Only the username is kept on the device; the password field starts empty. The input fields are
 	/// found by name, so the login screen must be active before this is called.
 	/// </summary>
 	public void SetLoginDataToInputFields()
 	{
 		StaticData.username = PlayerPrefs.GetString ("NSMobileUsername", string.Empty);
-		StaticData.password = PlayerPrefs.GetString ("NSMobilePassword", string.Empty);
+		StaticData.password = string.Empty;
 		GameObject.Find ("UsernameInputField").GetComponent<InputField> ().text = StaticData.username;
 		GameObject.Find ("PasswordInputField").GetComponent<InputField> ().text = StaticData.password;
 	}

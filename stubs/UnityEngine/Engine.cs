@@ -27,7 +27,7 @@ namespace UnityEngine
 		static readonly Assembly engineAssembly = typeof(Object).Assembly;
 
 		public static void PressKey(KeyCode key) { keysDown.Add(key); }
-		public static void SetKey(KeyCode key, bool held) { if (held) keysHeld.Add(key); else keysHeld.Remove(key); }
+		public static void SetKey(KeyCode key, bool held) { if (!held) keysHeld.Remove(key); else if (keysHeld.Add(key)) keysDown.Add(key); }  // down on the first frame held
 		public static void SetMouseButton(int button, bool down) { mouse[button] = down; }
 
 		internal static void Log(string s) { Console.WriteLine(s); LogMessage?.Invoke(s); }
@@ -70,7 +70,7 @@ namespace UnityEngine
 			Time.time += deltaTime;
 			List<MonoBehaviour> live = new List<MonoBehaviour>();
 			foreach (GameObject g in SceneObjects()) foreach (Component c in g.components) if (c is MonoBehaviour m) live.Add(m);
-			foreach (MonoBehaviour m in live) if (!m.started && Runs(m)) { Awake(m); m.started = true; Call(m, "Start"); }
+			foreach (MonoBehaviour m in live) if (!m.started && Runs(m)) { Awake(m); m.started = true; Call(m, "Start"); Call(m, "OnApplicationPause", false); }
 			// As in Unity: FixedUpdate once for every whole fixed step the frame has passed, then Update and LateUpdate once.
 			for (fixedTimeLeft += deltaTime; fixedTimeLeft >= Time.fixedDeltaTime; fixedTimeLeft -= Time.fixedDeltaTime)
 				foreach (MonoBehaviour m in live) if (m.started && Runs(m)) Call(m, "FixedUpdate");
@@ -78,6 +78,12 @@ namespace UnityEngine
 				foreach (MonoBehaviour m in live) if (m.started && Runs(m)) Call(m, method);
 			keysDown.Clear();
 			if (pendingScene != null) LoadScene(pendingScene);
+		}
+
+		// The app going to the background (true) or coming back (false), as a phone reports it.
+		public static void Pause(bool paused)
+		{
+			foreach (GameObject g in SceneObjects()) foreach (Component c in g.components.ToArray()) if (c is MonoBehaviour m && m.started && Runs(m)) Call(m, "OnApplicationPause", paused);
 		}
 
 		static bool Runs(MonoBehaviour m) { return !m.destroyed && m.enabled && m.go.activeInHierarchy; }
@@ -97,18 +103,18 @@ namespace UnityEngine
 			foreach (Transform t in g.tr.children.ToArray()) AwakeTree(t.go);
 		}
 
-		static void Call(Component c, string name)
+		static void Call(Component c, string name, params object[] args)
 		{
 			if (!(c is MonoBehaviour)) return;
 			Type type = c.GetType();
 			if (!methods.TryGetValue((type, name), out MethodInfo mi))
 			{
 				for (Type t = type; mi == null && t != typeof(MonoBehaviour); t = t.BaseType)
-					mi = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+					mi = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Array.ConvertAll(args, a => a.GetType()), null);
 				methods[(type, name)] = mi;
 			}
 			if (mi == null) return;
-			try { mi.Invoke(c, null); }
+			try { mi.Invoke(c, args); }
 			catch (TargetInvocationException e)
 			{
 				Exception x = e.InnerException ?? e;

@@ -41,10 +41,14 @@ public class LoginTests
 			Assert.Equal("Connecting to balance server...", Run.Text("ConnectingScreenText"));
 			run.LoginScreen();
 			Assert.Equal("Marek", Field("UsernameInputField"));
-			Assert.Equal("marek123", Field("PasswordInputField"));
+			// A password saved by an older version is neither shown nor kept after the next login.
+			Assert.Equal("", Field("PasswordInputField"));
 			Assert.False(Run.Shown("TopPanel"));
 			// Packet 73 carries the platform and the version.
 			run.Until(() => { lock (run.servers) return Ms(run).Connections.Count == 1 && (int)F(Ms(run).Connections[0].Tag, "version") == StaticData.version; }, "the version");
+			run.Do("type PasswordInputField marek123", "call MenuHandler.LoginClick false");
+			run.Until(Play, "the play screen");
+			Assert.DoesNotContain("marek123", File.ReadAllText(Engine.PlayerPrefsFile));
 			Assert.Equal(0, Engine.ErrorCount);
 		}
 	}

@@ -371,6 +371,9 @@ public class MatchTests
 				run.Frames(0.1f);
 				Assert.False(arrow.gameObject.activeSelf);
 				Assert.Equal(0, Engine.ErrorCount);
+				// The resume call at start kept the match; going to the background leaves it.
+				run.Do("pause on");
+				run.Until(() => Engine.LoadedScene == "Menu", "the menu");
 			}
 		}
 		finally { Engine.Platform = RuntimePlatform.LinuxPlayer; StaticData.isMouseControl = true; }
@@ -448,7 +451,7 @@ public class MatchTests
 			lock (run.servers) Room(run).stats[1, 0] = 0;
 			run.Console("stats");
 			run.Until(() => MM.statsPanel.activeSelf, "the stats again");
-			Assert.Equal("50%", Run.Text("Stats1/StatsA"));
+			Assert.Equal("0%", Run.Text("Stats1/StatsA"));
 			// Back to the ready screen: everyone has to confirm again.
 			run.Console("period wait");
 			run.Until(() => MM.readyScreenPanel.activeSelf, "the ready screen");
