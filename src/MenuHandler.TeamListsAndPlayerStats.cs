@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using com.P31.RestKit.Utils; //DateUtils
 
 public partial class MenuHandler : MonoBehaviour {
 
