@@ -743,7 +743,7 @@ public class ClientToGS : MonoBehaviour {
 			// All 10 UI rows per team are cleared first, so rows left from a larger roster
 			// disappear.
 			for(int i2=0; i2<10; i2++){
-				Transform nodeTransform=teamTransform.FindChild("User" + i2).transform;
+				Transform nodeTransform=teamTransform.FindChild("User" + i2);
 				nodeTransform.FindChild("NumberText").GetComponent<Text>().text=string.Empty;
 				nodeTransform.FindChild("UsernameText").GetComponent<Text>().text=string.Empty;
 				nodeTransform.FindChild("FlagText").GetComponent<Text>().text=string.Empty;
@@ -764,7 +764,7 @@ public class ClientToGS : MonoBehaviour {
 		}
 	}
 	void SetNodeToReadyScreen(int tID, int pID, int nodeID, Transform teamTransform){
-		Transform nodeTransform=teamTransform.FindChild("User" + nodeID).transform;
+		Transform nodeTransform=teamTransform.FindChild("User" + nodeID);
 		// A shirt number of 0 leaves the number field blank.
 		if(matchManager.playerScripts[tID,pID].number>0) nodeTransform.FindChild("NumberText").GetComponent<Text>().text=string.Empty + matchManager.playerScripts[tID,pID].number;
 		nodeTransform.FindChild("UsernameText").GetComponent<Text>().text=matchManager.playerScripts[tID,pID].username;

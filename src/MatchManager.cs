@@ -71,7 +71,7 @@ public class MatchManager : MonoBehaviour
         Application.targetFrameRate = 60;
         // The screen is kept awake because a match can run long stretches without touch input
         // while only the game state is watched.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         clientToGS = GameObject.Find("Clients").GetComponent<ClientToGS>();
         clientToBS = GameObject.Find("Clients").GetComponent<ClientToBS>();
@@ -302,11 +302,10 @@ public class MatchManager : MonoBehaviour
             //HOWEVER get client input and send it to gameserver to compute
             if (StaticData.isMouseControl)
             {
-                hit = new RaycastHit2D();
                 // A zero-length direction makes this a point query. It only hits a 2D collider
                 // lying under the cursor, and GetMousePos and GetMouseDistance return zero
                 // whenever nothing is hit.
-                hit = hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+                hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
 
                 // Mouse control sends the direction from the local player to the cursor hit point
                 // as a unit vector, and the distance scaled by 100; with no collider under the
@@ -641,7 +640,7 @@ public class MatchManager : MonoBehaviour
         {
             for (int pID = 0; pID < StaticData.maxPlayers; pID++)
             {
-                newPlayer = (GameObject)Instantiate(playerPrefab);
+                newPlayer = Instantiate(playerPrefab);
                 newPlayer.transform.parent = fieldGraphics.transform;
                 newPlayer.name = "Player tID" + tID + " pID" + pID;
                 playerScripts[tID, pID] = newPlayer.GetComponent<Player>();
@@ -654,7 +653,7 @@ public class MatchManager : MonoBehaviour
                 playerScripts[tID, pID].hair = 0;
 
                 //RADAR
-                newRadarPlayer = (GameObject)Instantiate(radarPlayerPrefab);
+                newRadarPlayer = Instantiate(radarPlayerPrefab);
                 newRadarPlayer.transform.SetParent(radar.transform);
                 newRadarPlayer.name = "Radar Player tID" + tID + " pID" + pID;
                 // The dot size follows the screen height, so radar dots keep their proportion
@@ -674,7 +673,7 @@ public class MatchManager : MonoBehaviour
         keeperScripts = new Keeper[2];
         for (int tID = 0; tID < 2; tID++)
         {
-            GameObject newKeeper = (GameObject)Instantiate(keeperPrefab);
+            GameObject newKeeper = Instantiate(keeperPrefab);
             newKeeper.transform.parent = fieldGraphics.transform;
             newKeeper.name = "Keeper tID" + tID;
             keeperScripts[tID] = newKeeper.GetComponent<Keeper>();
@@ -682,7 +681,7 @@ public class MatchManager : MonoBehaviour
             keeperTransform[tID].position = new Vector3(999f, 999f, 999f);
 
             //RADAR
-            newRadarPlayer = (GameObject)Instantiate(radarPlayerPrefab);
+            newRadarPlayer = Instantiate(radarPlayerPrefab);
             newRadarPlayer.transform.SetParent(radar.transform);
             newRadarPlayer.name = "Radar Keeper tID" + tID;
             size = Screen.height / 100f * 1.3f;
@@ -708,14 +707,14 @@ public class MatchManager : MonoBehaviour
         }
 
         //BALL
-        GameObject newBall = (GameObject)Instantiate(ballPrefab);
+        GameObject newBall = Instantiate(ballPrefab);
         newBall.transform.parent = fieldGraphics.transform;
         ballScript = newBall.GetComponent<Ball>();
         ballTransform = newBall.transform;
         ballTransform.position = new Vector3(999f, 999f, 999f);
 
         //RADAR
-        GameObject newRadarBall = (GameObject)Instantiate(radarBallPrefab);
+        GameObject newRadarBall = Instantiate(radarBallPrefab);
         newRadarBall.transform.SetParent(radar.transform);
         size = Screen.height / 100f * 0.65f;
         newRadarBall.GetComponent<RectTransform>().sizeDelta = new Vector2(size, size);

@@ -180,7 +180,7 @@ public partial class MenuHandler : MonoBehaviour
         bool isOdd = false;
         for (int i = 0; i < StaticListData._sameIPCount; i++)
         {
-            item = Instantiate(sameIPPlayerItem) as GameObject;
+            item = Instantiate(sameIPPlayerItem);
             item.transform.SetParent(list);
             // SetParent keeps the world transform by default, which can change the local scale, so
             // the scale is reset to the prefab's size.
@@ -216,7 +216,7 @@ public partial class MenuHandler : MonoBehaviour
 
         for (int i = 0; i < StaticListData._userCareerCount; i++)
         {
-            item = Instantiate(userCareerItem) as GameObject;
+            item = Instantiate(userCareerItem);
             item.transform.SetParent(list);
             item.transform.localScale = new Vector3(1, 1, 1);
             if (isOdd)
@@ -313,7 +313,7 @@ public partial class MenuHandler : MonoBehaviour
 
         for (int i = 0; i < StaticListData._userInviteCount; i++)
         {
-            item = Instantiate(userInviteItem) as GameObject;
+            item = Instantiate(userInviteItem);
             item.transform.SetParent(list);
             item.transform.localScale = new Vector3(1, 1, 1);
             if (isOdd)
@@ -380,7 +380,7 @@ public partial class MenuHandler : MonoBehaviour
 
         for (int i = 0; i < StaticListData.matchDetGoalCount; i++)
         {
-            item2 = Instantiate(teamResultOverviewItem) as GameObject;
+            item2 = Instantiate(teamResultOverviewItem);
             item2.transform.SetParent(item);
             item2.transform.localScale = new Vector3(1, 1, 1);
             // This list alternates odd and even sprites on every platform, with no mobile case.

@@ -22,7 +22,7 @@ public partial class MenuHandler : MonoBehaviour {
         for (int i = 0; i < StaticListData.teamStatsCount; i++)
         {
             // instantiate new prefab to panel and set it to panel
-            teamStatsObject = Instantiate(teamStatsItem) as GameObject;
+            teamStatsObject = Instantiate(teamStatsItem);
             // Reparenting can rescale the instance to fit the parent, so the scale is put back to
             // 1 right after.
             teamStatsObject.transform.SetParent(teamStatsArea);
@@ -349,7 +349,7 @@ public partial class MenuHandler : MonoBehaviour {
             // Uses the scene MenuHandler's prefab when this instance has none, because other
             // copies of this component may not have the field set.
             if (chatItem == null) { chatItem = GameObject.Find("MenuHandler").GetComponent<MenuHandler>().chatItem; }
-            GameObject chatItemObject = Instantiate(chatItem) as GameObject;
+            GameObject chatItemObject = Instantiate(chatItem);
             chatItemObject.transform.SetParent(chatSideArea);
             chatItemObject.transform.localScale = new Vector3(1, 1, 1);
 

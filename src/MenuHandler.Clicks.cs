@@ -644,9 +644,9 @@ public partial class MenuHandler : MonoBehaviour {
 
     public void CompetitionsClick() {
         if(StaticData.tID > 0) {
-            RequestCompetition(-1, (byte)0, (ushort)0);
+            RequestCompetition(-1, 0, 0);
         } else {
-            RequestCompetition(1, (byte)1, (byte)1);
+            RequestCompetition(1, 1, 1);
         }
     }
 
@@ -657,7 +657,7 @@ public partial class MenuHandler : MonoBehaviour {
 	}
 
     public void CompetitionByLocClick(int location) {
-        RequestCompetition(location, (byte)1, (byte)1);
+        RequestCompetition(location, 1, 1);
     }
 
     public void CompetitionBySlidersClick() {

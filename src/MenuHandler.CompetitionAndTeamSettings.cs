@@ -492,7 +492,7 @@ public partial class MenuHandler : MonoBehaviour {
         teamSettingsSaveButton.SetActive(true);
         // The Slider value is cast to byte, so style numbers are expected to stay within 0 to 255.
         StaticListData.tempTeamShirtStyles[0] = (byte)slider.value;
-        Transform kit = teamSettingsPanel.transform.transform.FindChild("KitHome");
+        Transform kit = teamSettingsPanel.transform.FindChild("KitHome");
         if (StaticListData.tempTeamShirtStyles[0] > 0)
         {
             kit.FindChild("mask").GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/Kits/mask" + StaticListData.tempTeamShirtStyles[0]);
@@ -508,7 +508,7 @@ public partial class MenuHandler : MonoBehaviour {
     {
         teamSettingsSaveButton.SetActive(true);
         StaticListData.tempTeamShirtStyles[1] = (byte)slider.value;
-        Transform kit = teamSettingsPanel.transform.transform.FindChild("KitAway");
+        Transform kit = teamSettingsPanel.transform.FindChild("KitAway");
         if (StaticListData.tempTeamShirtStyles[1] > 0)
         {
             kit.FindChild("mask").GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/Kits/mask" + StaticListData.tempTeamShirtStyles[1]);

@@ -48,7 +48,7 @@ public partial class MenuHandler : MonoBehaviour {
 		{
 			if (StaticListData._username[i] != string.Empty)
 			{
-				go = Instantiate(teamPlayerItem) as GameObject;
+				go = Instantiate(teamPlayerItem);
 				go.transform.SetParent(contentPlayers);
 				// Resets the scale after SetParent, because reparenting keeps the world scale and
 				// can leave the row scaled by the parent.
@@ -118,7 +118,7 @@ public partial class MenuHandler : MonoBehaviour {
 		{
 			if (StaticListData._inviteUsername[i] != string.Empty)
 			{
-				go = Instantiate(teamInviteItem) as GameObject;
+				go = Instantiate(teamInviteItem);
 				go.transform.SetParent(contentInvites);
 				go.transform.localScale = new Vector3(1f, 1f, 1f);
 				if (isOdd)
@@ -166,7 +166,7 @@ public partial class MenuHandler : MonoBehaviour {
 		float sepAnchorOffset = 1 / parentWidth * widthOfPref;
 		for (int i = 0; i < StaticListData.resultCount; i++)
 		{
-			go = Instantiate(teamResultItem) as GameObject;
+			go = Instantiate(teamResultItem);
 			go.transform.SetParent(contentRes);
 			go.transform.localScale = new Vector3(1f, 1f, 1f);
 			go.GetComponent<ResultDetails>().matchID = StaticListData._resultMatchID[i];
@@ -264,7 +264,7 @@ public partial class MenuHandler : MonoBehaviour {
 		// set to 0.
 		if (StaticListData.recordMatchID[0] > -1)
 		{
-			row = teamRecordsPanel.transform.FindChild("BiggestWin").transform;
+			row = teamRecordsPanel.transform.FindChild("BiggestWin");
 			row.GetComponent<ResultDetails>().matchID = StaticListData.recordMatchID[0];
 			row.FindChild("DateText").GetComponent<Text>().text = StaticListData.recordDate[0].ToString("MMM d, yyyy");
 			row.FindChild("HomeTeamText").GetComponent<Text>().text = string.Empty + StaticListData.recordHomeTeamname[0];
@@ -288,7 +288,7 @@ public partial class MenuHandler : MonoBehaviour {
 		}
 		else
 		{
-			row = teamRecordsPanel.transform.FindChild("BiggestWin").transform;
+			row = teamRecordsPanel.transform.FindChild("BiggestWin");
 			row.GetComponent<ResultDetails>().matchID = 0;
 			row.FindChild("DateText").GetComponent<Text>().text = string.Empty;
 			row.FindChild("HomeTeamText").GetComponent<Text>().text = string.Empty;
@@ -299,7 +299,7 @@ public partial class MenuHandler : MonoBehaviour {
 		}
 		if (StaticListData.recordMatchID[1] > -1)
 		{
-			row = teamRecordsPanel.transform.FindChild("BiggestLose").transform;
+			row = teamRecordsPanel.transform.FindChild("BiggestLose");
 			row.GetComponent<ResultDetails>().matchID = StaticListData.recordMatchID[1];
 			row.FindChild("DateText").GetComponent<Text>().text = StaticListData.recordDate[1].ToString("MMM d, yyyy");
 			row.FindChild("HomeTeamText").GetComponent<Text>().text = string.Empty + StaticListData.recordHomeTeamname[1];
@@ -323,7 +323,7 @@ public partial class MenuHandler : MonoBehaviour {
 		}
 		else
 		{
-			row = teamRecordsPanel.transform.FindChild("BiggestLose").transform;
+			row = teamRecordsPanel.transform.FindChild("BiggestLose");
 			row.GetComponent<ResultDetails>().matchID = 0;
 			row.FindChild("DateText").GetComponent<Text>().text = string.Empty;
 			row.FindChild("HomeTeamText").GetComponent<Text>().text = string.Empty;
@@ -334,7 +334,7 @@ public partial class MenuHandler : MonoBehaviour {
 		}
 		if (StaticListData.recordMatchID[2] > -1)
 		{
-			row = teamRecordsPanel.transform.FindChild("HighestScore").transform;
+			row = teamRecordsPanel.transform.FindChild("HighestScore");
 			row.GetComponent<ResultDetails>().matchID = StaticListData.recordMatchID[2];
 			row.FindChild("DateText").GetComponent<Text>().text = StaticListData.recordDate[2].ToString("MMM d, yyyy");
 			row.FindChild("HomeTeamText").GetComponent<Text>().text = string.Empty + StaticListData.recordHomeTeamname[2];
@@ -357,7 +357,7 @@ public partial class MenuHandler : MonoBehaviour {
 		}
 		else
 		{
-			row = teamRecordsPanel.transform.FindChild("HighestScore").transform;
+			row = teamRecordsPanel.transform.FindChild("HighestScore");
 			row.GetComponent<ResultDetails>().matchID = 0;
 			row.FindChild("DateText").GetComponent<Text>().text = string.Empty;
 			row.FindChild("HomeTeamText").GetComponent<Text>().text = string.Empty;
@@ -378,7 +378,7 @@ public partial class MenuHandler : MonoBehaviour {
 		bool isOdd = false;
 		for (int i = 0; i < StaticListData.playerStatsCount; i++)
 		{
-			go = Instantiate(playerStatsItem) as GameObject;
+			go = Instantiate(playerStatsItem);
 			go.transform.SetParent(contentStats);
 			go.transform.localScale = new Vector3(1f, 1f, 1f);
 			if (isOdd)
