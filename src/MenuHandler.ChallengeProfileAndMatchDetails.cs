@@ -27,28 +27,28 @@ public partial class MenuHandler : MonoBehaviour
 
         Transform TheKit;
         TheKit = challengePanel.transform.FindChild("KitHome");
-        TheKit.FindChild("shirtBase").GetComponent<Image>().color = GetColorFromArray(0, 0, StaticListData.challActiveShirtStyle[0]);
+        TheKit.FindChild("shirtBase").GetComponent<Image>().color = GetColorFromArray(0, SID.shirtBase, StaticListData.challActiveShirtStyle[0]);
         // A challShirtStyles value above zero names a mask sprite, so a value of 2 loads
         // "Textures/Kits/mask2". Zero means a plain shirt, and the mask image is hidden.
         if (StaticListData.challShirtStyles[0, StaticListData.challActiveShirtStyle[0]] > 0)
         {
             TheKit.FindChild("mask").GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/Kits/mask" + StaticListData.challShirtStyles[0, StaticListData.challActiveShirtStyle[0]]);
-            TheKit.FindChild("mask").GetComponent<Image>().color = GetColorFromArray(0, 3, StaticListData.challActiveShirtStyle[0]);
+            TheKit.FindChild("mask").GetComponent<Image>().color = GetColorFromArray(0, SID.shirtMask, StaticListData.challActiveShirtStyle[0]);
             TheKit.FindChild("mask").GetComponent<Image>().enabled = true;
         }
         else
         {
             TheKit.FindChild("mask").GetComponent<Image>().enabled = false;
         }
-        TheKit.FindChild("shorts").GetComponent<Image>().color = GetColorFromArray(0, 6, StaticListData.challActiveShirtStyle[0]);
-        TheKit.FindChild("socks").GetComponent<Image>().color = GetColorFromArray(0, 9, StaticListData.challActiveShirtStyle[0]);
+        TheKit.FindChild("shorts").GetComponent<Image>().color = GetColorFromArray(0, SID.shorts, StaticListData.challActiveShirtStyle[0]);
+        TheKit.FindChild("socks").GetComponent<Image>().color = GetColorFromArray(0, SID.socks, StaticListData.challActiveShirtStyle[0]);
 
         TheKit = challengePanel.transform.FindChild("KitAway");
-        TheKit.FindChild("shirtBase").GetComponent<Image>().color = GetColorFromArray(1, 0, StaticListData.challActiveShirtStyle[1]);
+        TheKit.FindChild("shirtBase").GetComponent<Image>().color = GetColorFromArray(1, SID.shirtBase, StaticListData.challActiveShirtStyle[1]);
         if (StaticListData.challShirtStyles[1, StaticListData.challActiveShirtStyle[1]] > 0)
         {
             TheKit.FindChild("mask").GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/Kits/mask" + StaticListData.challShirtStyles[1, StaticListData.challActiveShirtStyle[1]]);
-            TheKit.FindChild("mask").GetComponent<Image>().color = GetColorFromArray(0, 3, StaticListData.challActiveShirtStyle[1]);
+            TheKit.FindChild("mask").GetComponent<Image>().color = GetColorFromArray(0, SID.shirtMask, StaticListData.challActiveShirtStyle[1]);
             TheKit.FindChild("mask").GetComponent<Image>().enabled = true;
         }
         else
@@ -57,9 +57,9 @@ public partial class MenuHandler : MonoBehaviour
         }
         // This runs after the branch, so the away mask always ends with team 1's mask colour,
         // whether or not the mask is shown.
-        TheKit.FindChild("mask").GetComponent<Image>().color = GetColorFromArray(1, 3, StaticListData.challActiveShirtStyle[1]);
-        TheKit.FindChild("shorts").GetComponent<Image>().color = GetColorFromArray(1, 6, StaticListData.challActiveShirtStyle[1]);
-        TheKit.FindChild("socks").GetComponent<Image>().color = GetColorFromArray(1, 9, StaticListData.challActiveShirtStyle[1]);
+        TheKit.FindChild("mask").GetComponent<Image>().color = GetColorFromArray(1, SID.shirtMask, StaticListData.challActiveShirtStyle[1]);
+        TheKit.FindChild("shorts").GetComponent<Image>().color = GetColorFromArray(1, SID.shorts, StaticListData.challActiveShirtStyle[1]);
+        TheKit.FindChild("socks").GetComponent<Image>().color = GetColorFromArray(1, SID.socks, StaticListData.challActiveShirtStyle[1]);
     }
 
     /// <summary>

@@ -434,19 +434,19 @@ public partial class MenuHandler : MonoBehaviour {
             }
             
             Transform t = teamSettingsPanel.transform.FindChild("KitHome");
-            t.FindChild("shirtBase").GetComponent<Image>().color = GetColorFromArrayForTeamSettings(0, 0);
+            t.FindChild("shirtBase").GetComponent<Image>().color = GetColorFromArrayForTeamSettings(SID.shirtBase, 0);
             if(StaticListData.tempTeamShirtStyles[0] > 0) {
-                t.FindChild("mask").GetComponent<Image>().color = GetColorFromArrayForTeamSettings(3, 0);
+                t.FindChild("mask").GetComponent<Image>().color = GetColorFromArrayForTeamSettings(SID.shirtMask, 0);
             }
-            t.FindChild("shorts").GetComponent<Image>().color = GetColorFromArrayForTeamSettings(6, 0);
-            t.FindChild("socks").GetComponent<Image>().color = GetColorFromArrayForTeamSettings(9, 0);
+            t.FindChild("shorts").GetComponent<Image>().color = GetColorFromArrayForTeamSettings(SID.shorts, 0);
+            t.FindChild("socks").GetComponent<Image>().color = GetColorFromArrayForTeamSettings(SID.socks, 0);
             t = teamSettingsPanel.transform.FindChild("KitAway");
-            t.FindChild("shirtBase").GetComponent<Image>().color = GetColorFromArrayForTeamSettings(0, 1);
+            t.FindChild("shirtBase").GetComponent<Image>().color = GetColorFromArrayForTeamSettings(SID.shirtBase, 1);
             if(StaticListData.tempTeamShirtStyles[1] > 0) {
-                t.FindChild("mask").GetComponent<Image>().color = GetColorFromArrayForTeamSettings(3, 1);
+                t.FindChild("mask").GetComponent<Image>().color = GetColorFromArrayForTeamSettings(SID.shirtMask, 1);
             }
-            t.FindChild("shorts").GetComponent<Image>().color = GetColorFromArrayForTeamSettings(6, 1);
-            t.FindChild("socks").GetComponent<Image>().color = GetColorFromArrayForTeamSettings(9, 1);
+            t.FindChild("shorts").GetComponent<Image>().color = GetColorFromArrayForTeamSettings(SID.shorts, 1);
+            t.FindChild("socks").GetComponent<Image>().color = GetColorFromArrayForTeamSettings(SID.socks, 1);
             picker.gameObject.SetActive(false);
         };
         picker.callbackCancel = () => {

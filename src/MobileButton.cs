@@ -32,7 +32,7 @@ public class MobileButton : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if ((int)StaticData.roomState == 0 || StaticData.statsWindowVisible) { return; }
+        if (StaticData.roomState == RoomState.WaitingForTeams || StaticData.statsWindowVisible) { return; }
         
        
         

@@ -32,7 +32,7 @@ public class Pad : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if ((int)StaticData.roomState == 0 || StaticData.statsWindowVisible || StaticData.isMouseControl) { return; }
+        if (StaticData.roomState == RoomState.WaitingForTeams || StaticData.statsWindowVisible || StaticData.isMouseControl) { return; }
         
         
         

@@ -1,5 +1,6 @@
 /// <summary>
-/// WaitingForTeams is 0, the value Pad and MobileButton test for to ignore input before a match.
+/// The room's state as the game server sends it, one byte (WaitingForTeams is 0). Pad and
+/// MobileButton ignore input while the room is waiting for teams.
 /// </summary>
 public enum RoomState
 {
