@@ -498,7 +498,6 @@ public partial class MenuHandler : MonoBehaviour {
         
         GameObject.Find("MenuHandler").GetComponent<MenuHandler>().confirmCancelJoin.SetActive(true);
         
-        ClientToMS clientToMS = GameObject.Find("Clients").GetComponent<ClientToMS>();
         ClientToGS clientToGS = GameObject.Find("Clients").GetComponent<ClientToGS>();
         
         StaticData.isSpectator = false;
@@ -508,7 +507,6 @@ public partial class MenuHandler : MonoBehaviour {
     public void TrainingServerJoinClickSpectator(TrainingServerData trainingServerData) {
         GameObject.Find("MenuHandler").GetComponent<MenuHandler>().confirmCancelJoin.SetActive(true);
         
-        ClientToMS clientToMS = GameObject.Find("Clients").GetComponent<ClientToMS>();
         ClientToGS clientToGS = GameObject.Find("Clients").GetComponent<ClientToGS>();
         
         StaticData.isSpectator = true;
@@ -527,7 +525,6 @@ public partial class MenuHandler : MonoBehaviour {
         
 		GameObject.Find("MenuHandler").GetComponent<MenuHandler>().confirmCancelJoin.SetActive(true);
 		
-		ClientToMS clientToMS = GameObject.Find("Clients").GetComponent<ClientToMS>();
 		ClientToGS clientToGS = GameObject.Find("Clients").GetComponent<ClientToGS>();
 		
         StaticData.isSpectator = false;
@@ -537,7 +534,6 @@ public partial class MenuHandler : MonoBehaviour {
 	public void MatchServerJoinClickSpectator(TrainingServerData trainingServerData) {
 		GameObject.Find("MenuHandler").GetComponent<MenuHandler>().confirmCancelJoin.SetActive(true);
 		
-		ClientToMS clientToMS = GameObject.Find("Clients").GetComponent<ClientToMS>();
 		ClientToGS clientToGS = GameObject.Find("Clients").GetComponent<ClientToGS>();
 		
         StaticData.isSpectator = true;
