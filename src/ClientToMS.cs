@@ -1981,9 +1981,9 @@ public class ClientToMS : MonoBehaviour
         catch {
             return;
         }
-        String publicTeam;
+        String senderTeam;
         try {
-            publicTeam = inmsg.ReadString();
+            senderTeam = inmsg.ReadString();
         }
         catch {
             return;
@@ -1996,13 +1996,13 @@ public class ClientToMS : MonoBehaviour
             // A team message goes to the own team tab when it names the own team, to a tab for
             // another named team otherwise, and falls back to the sender's direct tab when no team
             // is named.
-            if (publicTeam == StaticData.teamname) {
+            if (senderTeam == StaticData.teamname) {
                 menuHandler.GenerateNewChatItemIfNeeded(receiverName, ReceiverType.Team);
                 menuHandler.AddChatMessage(receiverName, sender + ": " + message, ReceiverType.Team);
             }
-            else if (publicTeam != string.Empty) {
-                menuHandler.GenerateNewChatItemIfNeeded(publicTeam, ReceiverType.Team);
-                menuHandler.AddChatMessage(publicTeam, sender + ": " + message, ReceiverType.Team);
+            else if (senderTeam != string.Empty) {
+                menuHandler.GenerateNewChatItemIfNeeded(senderTeam, ReceiverType.Team);
+                menuHandler.AddChatMessage(senderTeam, sender + ": " + message, ReceiverType.Team);
             }
             else {
                 menuHandler.GenerateNewChatItemIfNeeded(sender, ReceiverType.User);

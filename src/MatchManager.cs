@@ -362,16 +362,16 @@ public class MatchManager : MonoBehaviour
                     // A player is never tested against itself. Each same-team pair is still
                     // visited in both orders.
                     if (i == j) { continue; }
-                    float disty = Vector2.Distance(playerTransform[team, i].position, playerTransform[team, j].position);
-                    if (disty < distance)
+                    float pairDistance = Vector2.Distance(playerTransform[team, i].position, playerTransform[team, j].position);
+                    if (pairDistance < distance)
                     {
                         if (playerScripts[team, i].body > playerScripts[team, j].body)
                         {
-                            float aks = GetAngle2(playerTransform[team, i].position, playerTransform[team, j].position);
-                            float yxq1 = Mathf.Cos((Mathf.PI / 180) * aks) * distance;
-                            float dst_x = playerTransform[team, i].position.x + yxq1;
-                            yxq1 = Mathf.Sin((Mathf.PI / 180) * aks) * distance;
-                            float dst_y = playerTransform[team, i].position.y + yxq1;
+                            float angle = GetAngle(playerTransform[team, i].position, playerTransform[team, j].position);
+                            float offset = Mathf.Cos((Mathf.PI / 180) * angle) * distance;
+                            float dst_x = playerTransform[team, i].position.x + offset;
+                            offset = Mathf.Sin((Mathf.PI / 180) * angle) * distance;
+                            float dst_y = playerTransform[team, i].position.y + offset;
                             // The moved player is placed 0.19 from the one who stays, along the
                             // angle from the stayer to the mover. Z is set to y/100, keeping the
                             // same depth-by-height rule used elsewhere for drawing order.
@@ -379,31 +379,31 @@ public class MatchManager : MonoBehaviour
                         }
                         if (playerScripts[team, i].body < playerScripts[team, j].body)
                         {
-                            float aks = GetAngle2(playerTransform[team, j].position, playerTransform[team, i].position);
-                            float yxq1 = Mathf.Cos((Mathf.PI / 180) * aks) * distance;
-                            float dst_x = playerTransform[team, j].position.x + yxq1;
-                            yxq1 = Mathf.Sin((Mathf.PI / 180) * aks) * distance;
-                            float dst_y = playerTransform[team, j].position.y + yxq1;
+                            float angle = GetAngle(playerTransform[team, j].position, playerTransform[team, i].position);
+                            float offset = Mathf.Cos((Mathf.PI / 180) * angle) * distance;
+                            float dst_x = playerTransform[team, j].position.x + offset;
+                            offset = Mathf.Sin((Mathf.PI / 180) * angle) * distance;
+                            float dst_y = playerTransform[team, j].position.y + offset;
                             playerTransform[team, i].position = new Vector3(dst_x, dst_y, dst_y / 100);
                         }
                         if (playerScripts[team, i].body == playerScripts[team, j].body)
                         {
                             if (playerScripts[team, i].speed > playerScripts[team, j].speed)
                             {
-                                float aks = GetAngle2(playerTransform[team, i].position, playerTransform[team, j].position);
-                                float yxq1 = Mathf.Cos((Mathf.PI / 180) * aks) * distance;
-                                float dst_x = playerTransform[team, i].position.x + yxq1;
-                                yxq1 = Mathf.Sin((Mathf.PI / 180) * aks) * distance;
-                                float dst_y = playerTransform[team, i].position.y + yxq1;
+                                float angle = GetAngle(playerTransform[team, i].position, playerTransform[team, j].position);
+                                float offset = Mathf.Cos((Mathf.PI / 180) * angle) * distance;
+                                float dst_x = playerTransform[team, i].position.x + offset;
+                                offset = Mathf.Sin((Mathf.PI / 180) * angle) * distance;
+                                float dst_y = playerTransform[team, i].position.y + offset;
                                 playerTransform[team, j].position = new Vector3(dst_x, dst_y, dst_y / 100);
                             }
                             else
                             {
-                                float aks = GetAngle2(playerTransform[team, j].position, playerTransform[team, i].position);
-                                float yxq1 = Mathf.Cos((Mathf.PI / 180) * aks) * distance;
-                                float dst_x = playerTransform[team, j].position.x + yxq1;
-                                yxq1 = Mathf.Sin((Mathf.PI / 180) * aks) * distance;
-                                float dst_y = playerTransform[team, j].position.y + yxq1;
+                                float angle = GetAngle(playerTransform[team, j].position, playerTransform[team, i].position);
+                                float offset = Mathf.Cos((Mathf.PI / 180) * angle) * distance;
+                                float dst_x = playerTransform[team, j].position.x + offset;
+                                offset = Mathf.Sin((Mathf.PI / 180) * angle) * distance;
+                                float dst_y = playerTransform[team, j].position.y + offset;
                                 playerTransform[team, i].position = new Vector3(dst_x, dst_y, dst_y / 100);
                             }
                         }
@@ -425,45 +425,45 @@ public class MatchManager : MonoBehaviour
                 {
                     if (playerScripts[secondTeam, k].slideTackle) { continue; }
                     if (playerScripts[secondTeam, k].fallen) { continue; }
-                    float disty = Vector2.Distance(playerTransform[i, j].position, playerTransform[secondTeam, k].position);
-                    if (disty < distance)
+                    float pairDistance = Vector2.Distance(playerTransform[i, j].position, playerTransform[secondTeam, k].position);
+                    if (pairDistance < distance)
                     {
                         if (playerScripts[i, j].body > playerScripts[secondTeam, k].body)
                         {
-                            float aks = GetAngle2(playerTransform[i, j].position, playerTransform[secondTeam, k].position);
-                            float yxq1 = Mathf.Cos((Mathf.PI / 180) * aks) * distance;
-                            float dst_x = playerTransform[i, j].position.x + yxq1;
-                            yxq1 = Mathf.Sin((Mathf.PI / 180) * aks) * distance;
-                            float dst_y = playerTransform[i, j].position.y + yxq1;
+                            float angle = GetAngle(playerTransform[i, j].position, playerTransform[secondTeam, k].position);
+                            float offset = Mathf.Cos((Mathf.PI / 180) * angle) * distance;
+                            float dst_x = playerTransform[i, j].position.x + offset;
+                            offset = Mathf.Sin((Mathf.PI / 180) * angle) * distance;
+                            float dst_y = playerTransform[i, j].position.y + offset;
                             playerTransform[secondTeam, k].position = new Vector3(dst_x, dst_y, dst_y / 100);
                         }
                         if (playerScripts[i, j].body < playerScripts[secondTeam, k].body)
                         {
-                            float aks = GetAngle2(playerTransform[secondTeam, k].position, playerTransform[i, j].position);
-                            float yxq1 = Mathf.Cos((Mathf.PI / 180) * aks) * distance;
-                            float dst_x = playerTransform[secondTeam, k].position.x + yxq1;
-                            yxq1 = Mathf.Sin((Mathf.PI / 180) * aks) * distance;
-                            float dst_y = playerTransform[secondTeam, k].position.y + yxq1;
+                            float angle = GetAngle(playerTransform[secondTeam, k].position, playerTransform[i, j].position);
+                            float offset = Mathf.Cos((Mathf.PI / 180) * angle) * distance;
+                            float dst_x = playerTransform[secondTeam, k].position.x + offset;
+                            offset = Mathf.Sin((Mathf.PI / 180) * angle) * distance;
+                            float dst_y = playerTransform[secondTeam, k].position.y + offset;
                             playerTransform[i, j].position = new Vector3(dst_x, dst_y, dst_y / 100);
                         }
                         if (playerScripts[i, j].body == playerScripts[secondTeam, k].body)
                         {
                             if (playerScripts[i, j].speed > playerScripts[secondTeam, k].speed)
                             {
-                                float aks = GetAngle2(playerTransform[i, j].position, playerTransform[secondTeam, k].position);
-                                float yxq1 = Mathf.Cos((Mathf.PI / 180) * aks) * distance;
-                                float dst_x = playerTransform[i, j].position.x + yxq1;
-                                yxq1 = Mathf.Sin((Mathf.PI / 180) * aks) * distance;
-                                float dst_y = playerTransform[i, j].position.y + yxq1;
+                                float angle = GetAngle(playerTransform[i, j].position, playerTransform[secondTeam, k].position);
+                                float offset = Mathf.Cos((Mathf.PI / 180) * angle) * distance;
+                                float dst_x = playerTransform[i, j].position.x + offset;
+                                offset = Mathf.Sin((Mathf.PI / 180) * angle) * distance;
+                                float dst_y = playerTransform[i, j].position.y + offset;
                                 playerTransform[secondTeam, k].position = new Vector3(dst_x, dst_y, dst_y / 100);
                             }
                             else
                             {
-                                float aks = GetAngle2(playerTransform[secondTeam, k].position, playerTransform[i, j].position);
-                                float yxq1 = Mathf.Cos((Mathf.PI / 180) * aks) * distance;
-                                float dst_x = playerTransform[secondTeam, k].position.x + yxq1;
-                                yxq1 = Mathf.Sin((Mathf.PI / 180) * aks) * distance;
-                                float dst_y = playerTransform[secondTeam, k].position.y + yxq1;
+                                float angle = GetAngle(playerTransform[secondTeam, k].position, playerTransform[i, j].position);
+                                float offset = Mathf.Cos((Mathf.PI / 180) * angle) * distance;
+                                float dst_x = playerTransform[secondTeam, k].position.x + offset;
+                                offset = Mathf.Sin((Mathf.PI / 180) * angle) * distance;
+                                float dst_y = playerTransform[secondTeam, k].position.y + offset;
                                 playerTransform[i, j].position = new Vector3(dst_x, dst_y, dst_y / 100);
                             }
                         }
@@ -473,7 +473,7 @@ public class MatchManager : MonoBehaviour
         }
     }
 
-    float GetAngle2(Vector2 from, Vector2 to)
+    float GetAngle(Vector2 from, Vector2 to)
     {
         // The result is in degrees, in the range 0 to 360. Atan2 returns -180 to 180, so negative
         // angles are shifted up. For example, a target straight below gives -90, which becomes
@@ -1022,7 +1022,7 @@ public class MatchManager : MonoBehaviour
         chatInputField.DeactivateInputField();
         chatInputFieldUserTeam.DeactivateInputField();
         byte target = 0;
-        string toTeam = string.Empty;
+        string recipient = string.Empty;
         // Messages are echoed locally as well as sent. Team messages (channel 2) are not echoed
         // here. The target byte differs per channel: 2 global, 3 spectator, 1 team and
         // spectator-to-user, 0 to user.
@@ -1041,26 +1041,26 @@ public class MatchManager : MonoBehaviour
             target = 1;
             // For team chat the recipient field carries the team name. For private channels it
             // carries the name typed by the user.
-            toTeam = StaticData.teamname;
+            recipient = StaticData.teamname;
         }
         if (selectedChat == 3)
         {
             AddChatMessage(StaticData.username + "->" + chatInputFieldUserTeam.text + ": " + chatInputField.text, _red);
             target = 0;
-            toTeam = chatInputFieldUserTeam.text;
+            recipient = chatInputFieldUserTeam.text;
         }
         if (selectedChat == 4)
         {
             AddChatMessage(StaticData.username + "->" + chatInputFieldUserTeam.text + ": " + chatInputField.text, _blue);
             target = 1;
-            toTeam = chatInputFieldUserTeam.text;
+            recipient = chatInputFieldUserTeam.text;
         }
 
         NetOutgoingMessage om = clientToGS.client.CreateMessage();
         om.Write((byte)45);
         om.Write(StaticData.isSpectator);
         om.Write(target);
-        om.Write(toTeam);
+        om.Write(recipient);
         om.Write(chatInputField.text);
         clientToGS.client.SendMessage(om, NetDeliveryMethod.ReliableOrdered, 0);
         // Only the message text is cleared, so the recipient stays filled in for the next private

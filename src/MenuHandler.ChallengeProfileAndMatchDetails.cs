@@ -25,41 +25,41 @@ public partial class MenuHandler : MonoBehaviour
         challengePanel.transform.FindChild("HomeText").GetComponent<Text>().text = StaticListData.challTeamnames[0];
         challengePanel.transform.FindChild("AwayText").GetComponent<Text>().text = StaticListData.challTeamnames[1];
 
-        Transform TheKit;
-        TheKit = challengePanel.transform.FindChild("KitHome");
-        TheKit.FindChild("shirtBase").GetComponent<Image>().color = GetColorFromArray(0, SID.shirtBase, StaticListData.challActiveShirtStyle[0]);
+        Transform kit;
+        kit = challengePanel.transform.FindChild("KitHome");
+        kit.FindChild("shirtBase").GetComponent<Image>().color = GetColorFromArray(0, SID.shirtBase, StaticListData.challActiveShirtStyle[0]);
         // A challShirtStyles value above zero names a mask sprite, so a value of 2 loads
         // "Textures/Kits/mask2". Zero means a plain shirt, and the mask image is hidden.
         if (StaticListData.challShirtStyles[0, StaticListData.challActiveShirtStyle[0]] > 0)
         {
-            TheKit.FindChild("mask").GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/Kits/mask" + StaticListData.challShirtStyles[0, StaticListData.challActiveShirtStyle[0]]);
-            TheKit.FindChild("mask").GetComponent<Image>().color = GetColorFromArray(0, SID.shirtMask, StaticListData.challActiveShirtStyle[0]);
-            TheKit.FindChild("mask").GetComponent<Image>().enabled = true;
+            kit.FindChild("mask").GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/Kits/mask" + StaticListData.challShirtStyles[0, StaticListData.challActiveShirtStyle[0]]);
+            kit.FindChild("mask").GetComponent<Image>().color = GetColorFromArray(0, SID.shirtMask, StaticListData.challActiveShirtStyle[0]);
+            kit.FindChild("mask").GetComponent<Image>().enabled = true;
         }
         else
         {
-            TheKit.FindChild("mask").GetComponent<Image>().enabled = false;
+            kit.FindChild("mask").GetComponent<Image>().enabled = false;
         }
-        TheKit.FindChild("shorts").GetComponent<Image>().color = GetColorFromArray(0, SID.shorts, StaticListData.challActiveShirtStyle[0]);
-        TheKit.FindChild("socks").GetComponent<Image>().color = GetColorFromArray(0, SID.socks, StaticListData.challActiveShirtStyle[0]);
+        kit.FindChild("shorts").GetComponent<Image>().color = GetColorFromArray(0, SID.shorts, StaticListData.challActiveShirtStyle[0]);
+        kit.FindChild("socks").GetComponent<Image>().color = GetColorFromArray(0, SID.socks, StaticListData.challActiveShirtStyle[0]);
 
-        TheKit = challengePanel.transform.FindChild("KitAway");
-        TheKit.FindChild("shirtBase").GetComponent<Image>().color = GetColorFromArray(1, SID.shirtBase, StaticListData.challActiveShirtStyle[1]);
+        kit = challengePanel.transform.FindChild("KitAway");
+        kit.FindChild("shirtBase").GetComponent<Image>().color = GetColorFromArray(1, SID.shirtBase, StaticListData.challActiveShirtStyle[1]);
         if (StaticListData.challShirtStyles[1, StaticListData.challActiveShirtStyle[1]] > 0)
         {
-            TheKit.FindChild("mask").GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/Kits/mask" + StaticListData.challShirtStyles[1, StaticListData.challActiveShirtStyle[1]]);
-            TheKit.FindChild("mask").GetComponent<Image>().color = GetColorFromArray(0, SID.shirtMask, StaticListData.challActiveShirtStyle[1]);
-            TheKit.FindChild("mask").GetComponent<Image>().enabled = true;
+            kit.FindChild("mask").GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/Kits/mask" + StaticListData.challShirtStyles[1, StaticListData.challActiveShirtStyle[1]]);
+            kit.FindChild("mask").GetComponent<Image>().color = GetColorFromArray(0, SID.shirtMask, StaticListData.challActiveShirtStyle[1]);
+            kit.FindChild("mask").GetComponent<Image>().enabled = true;
         }
         else
         {
-            TheKit.FindChild("mask").GetComponent<Image>().enabled = false;
+            kit.FindChild("mask").GetComponent<Image>().enabled = false;
         }
         // This runs after the branch, so the away mask always ends with team 1's mask colour,
         // whether or not the mask is shown.
-        TheKit.FindChild("mask").GetComponent<Image>().color = GetColorFromArray(1, SID.shirtMask, StaticListData.challActiveShirtStyle[1]);
-        TheKit.FindChild("shorts").GetComponent<Image>().color = GetColorFromArray(1, SID.shorts, StaticListData.challActiveShirtStyle[1]);
-        TheKit.FindChild("socks").GetComponent<Image>().color = GetColorFromArray(1, SID.socks, StaticListData.challActiveShirtStyle[1]);
+        kit.FindChild("mask").GetComponent<Image>().color = GetColorFromArray(1, SID.shirtMask, StaticListData.challActiveShirtStyle[1]);
+        kit.FindChild("shorts").GetComponent<Image>().color = GetColorFromArray(1, SID.shorts, StaticListData.challActiveShirtStyle[1]);
+        kit.FindChild("socks").GetComponent<Image>().color = GetColorFromArray(1, SID.socks, StaticListData.challActiveShirtStyle[1]);
     }
 
     /// <summary>
@@ -271,37 +271,37 @@ public partial class MenuHandler : MonoBehaviour
             tg += StaticListData._userCareerTG[i];
         }
 
-        Transform item2 = GameObject.Find("UserCareerTotal").transform;
-        item2.FindChild("Apps").GetComponent<Text>().text = string.Empty + apps;
-        item2.FindChild("Goals").GetComponent<Text>().text = string.Empty + goals;
-        item2.FindChild("Asts").GetComponent<Text>().text = string.Empty + asts;
-        item2.FindChild("TG").GetComponent<Text>().text = string.Empty + tg;
+        Transform summaryRow = GameObject.Find("UserCareerTotal").transform;
+        summaryRow.FindChild("Apps").GetComponent<Text>().text = string.Empty + apps;
+        summaryRow.FindChild("Goals").GetComponent<Text>().text = string.Empty + goals;
+        summaryRow.FindChild("Asts").GetComponent<Text>().text = string.Empty + asts;
+        summaryRow.FindChild("TG").GetComponent<Text>().text = string.Empty + tg;
 
         // The total TG uses the same colour rule as each row: green above zero, red below, and
         // unchanged at zero.
         if (tg > 0)
         {
-            item2.FindChild("TG").GetComponent<Text>().color = _green;
+            summaryRow.FindChild("TG").GetComponent<Text>().color = _green;
         }
         if (tg < 0)
         {
-            item2.FindChild("TG").GetComponent<Text>().color = _red;
+            summaryRow.FindChild("TG").GetComponent<Text>().color = _red;
         }
 
         // Training stats are indexed 0 for goals, 1 for assists and 2 for TG, and are shown on
         // their own rather than added into the totals.
-        item2 = GameObject.Find("UserCareerTrainingStats").transform;
-        item2.FindChild("Goals").GetComponent<Text>().text = string.Empty + StaticListData._userCareerTrnStats[0];
-        item2.FindChild("Asts").GetComponent<Text>().text = string.Empty + StaticListData._userCareerTrnStats[1];
-        item2.FindChild("TG").GetComponent<Text>().text = string.Empty + StaticListData._userCareerTrnStats[2];
+        summaryRow = GameObject.Find("UserCareerTrainingStats").transform;
+        summaryRow.FindChild("Goals").GetComponent<Text>().text = string.Empty + StaticListData._userCareerTrnStats[0];
+        summaryRow.FindChild("Asts").GetComponent<Text>().text = string.Empty + StaticListData._userCareerTrnStats[1];
+        summaryRow.FindChild("TG").GetComponent<Text>().text = string.Empty + StaticListData._userCareerTrnStats[2];
 
         if (StaticListData._userCareerTrnStats[2] > 0)
         {
-            item2.FindChild("TG").GetComponent<Text>().color = _green;
+            summaryRow.FindChild("TG").GetComponent<Text>().color = _green;
         }
         if (StaticListData._userCareerTrnStats[2] < 0)
         {
-            item2.FindChild("TG").GetComponent<Text>().color = _red;
+            summaryRow.FindChild("TG").GetComponent<Text>().color = _red;
         }
     }
 
@@ -369,7 +369,7 @@ public partial class MenuHandler : MonoBehaviour
         item.FindChild("ScoreText").GetComponent<Text>().text = StaticListData.matchDetScore[0] + "-" + StaticListData.matchDetScore[1];
 
         item = GameObject.Find("MatchDetailsOverviewArea").transform;
-        GameObject item2;
+        GameObject goalRow;
         bool isOdd = false;
 
         // scorers is a running tally, and each row shows the score after its goal. Rows therefore
@@ -380,20 +380,20 @@ public partial class MenuHandler : MonoBehaviour
 
         for (int i = 0; i < StaticListData.matchDetGoalCount; i++)
         {
-            item2 = Instantiate(teamResultOverviewItem);
-            item2.transform.SetParent(item);
-            item2.transform.localScale = new Vector3(1, 1, 1);
+            goalRow = Instantiate(teamResultOverviewItem);
+            goalRow.transform.SetParent(item);
+            goalRow.transform.localScale = new Vector3(1, 1, 1);
             // This list alternates odd and even sprites on every platform, with no mobile case.
             if (isOdd)
             {
                 isOdd = false;
-                item2.GetComponent<Image>().sprite = even;
+                goalRow.GetComponent<Image>().sprite = even;
             }
             else
             {
                 isOdd = true;
 
-                item2.GetComponent<Image>().sprite = odd;
+                goalRow.GetComponent<Image>().sprite = odd;
             }
 
             // A team id of 0 is the home side. Every other value is treated as away.
@@ -401,7 +401,7 @@ public partial class MenuHandler : MonoBehaviour
             {
                 // Home
                 scorers[0]++;
-                item2.transform.FindChild("MinHomeText").GetComponent<Text>().text = StaticListData.matchDetScorerMin[i] + "'";
+                goalRow.transform.FindChild("MinHomeText").GetComponent<Text>().text = StaticListData.matchDetScorerMin[i] + "'";
                 // A player id of 0 is shown as "Bot". Positive ids are looked up by team. An empty
                 // lookup result is shown in red as "Deleted user".
                 if (StaticListData.matchDetScorerPID[i] == 0)
@@ -415,20 +415,20 @@ public partial class MenuHandler : MonoBehaviour
                 if (username == string.Empty)
                 {
                     username = "Deleted user";
-                    item2.transform.FindChild("UsernameHomeText").GetComponent<Text>().color = _red;
+                    goalRow.transform.FindChild("UsernameHomeText").GetComponent<Text>().color = _red;
                 }
-                item2.transform.FindChild("UsernameHomeText").GetComponent<Text>().text = username;
+                goalRow.transform.FindChild("UsernameHomeText").GetComponent<Text>().text = username;
 
                 // The row prefab carries both sides' fields, and the side that did not score is
                 // hidden so the row reads as one team's goal.
-                item2.transform.FindChild("MinAwayText").gameObject.SetActive(false);
-                item2.transform.FindChild("UsernameAwayText").gameObject.SetActive(false);
+                goalRow.transform.FindChild("MinAwayText").gameObject.SetActive(false);
+                goalRow.transform.FindChild("UsernameAwayText").gameObject.SetActive(false);
             }
             else
             {
                 // Away
                 scorers[1]++;
-                item2.transform.FindChild("MinAwayText").GetComponent<Text>().text = StaticListData.matchDetScorerMin[i] + "'";
+                goalRow.transform.FindChild("MinAwayText").GetComponent<Text>().text = StaticListData.matchDetScorerMin[i] + "'";
                 if (StaticListData.matchDetScorerPID[i] == 0)
                 {
                     username = "Bot";
@@ -440,15 +440,15 @@ public partial class MenuHandler : MonoBehaviour
                 if (username == string.Empty)
                 {
                     username = "Deleted user";
-                    item2.transform.FindChild("UsernameAwayText").GetComponent<Text>().color = _red;
+                    goalRow.transform.FindChild("UsernameAwayText").GetComponent<Text>().color = _red;
                 }
 
-                item2.transform.FindChild("UsernameAwayText").GetComponent<Text>().text = username;
+                goalRow.transform.FindChild("UsernameAwayText").GetComponent<Text>().text = username;
 
-                item2.transform.FindChild("MinHomeText").gameObject.SetActive(false);
-                item2.transform.FindChild("UsernameHomeText").gameObject.SetActive(false);
+                goalRow.transform.FindChild("MinHomeText").gameObject.SetActive(false);
+                goalRow.transform.FindChild("UsernameHomeText").gameObject.SetActive(false);
             }
-            item2.transform.FindChild("ScoreText").GetComponent<Text>().text = scorers[0] + "-" + scorers[1];
+            goalRow.transform.FindChild("ScoreText").GetComponent<Text>().text = scorers[0] + "-" + scorers[1];
         }
     }
 

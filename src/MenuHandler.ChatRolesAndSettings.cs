@@ -330,19 +330,19 @@ public partial class MenuHandler : MonoBehaviour {
     /// </summary>
     public void GenerateNewChatItemIfNeeded(string receiver, ReceiverType receiverType)
     {
-        bool add = false;
+        bool exists = false;
         GameObject[] chatItemObjects = GameObject.FindGameObjectsWithTag("ChatItem");
         foreach (GameObject chatItemObject in chatItemObjects)
         {
             ChatItem chatItem = chatItemObject.GetComponent<ChatItem>();
             if (chatItem.receiver == receiver && chatItem.receiverType == receiverType)
             {
-                add = true;
+                exists = true;
                 break;
             }
         }
 
-        if (!add)
+        if (!exists)
         {
             Transform chatSideArea = GameObject.Find("ChatSideArea").transform;
 
@@ -438,11 +438,11 @@ public partial class MenuHandler : MonoBehaviour {
     {
         if (chatPanelStuff == null) { chatPanelStuff = GameObject.Find("ChatPanelStuff"); }
 
-        RectTransform chatPanelStuf = chatPanelStuff.GetComponent<RectTransform>();
+        RectTransform chatPanelRect = chatPanelStuff.GetComponent<RectTransform>();
         // The panel is moved far off screen to hide it instead of being deactivated, because a
         // deactivated object can no longer be found with GameObject.Find.
-        if (visible) { chatPanelStuf.anchoredPosition = new Vector2(0, 0); }
-        else { chatPanelStuf.anchoredPosition = new Vector2(9999, 9999); }
+        if (visible) { chatPanelRect.anchoredPosition = new Vector2(0, 0); }
+        else { chatPanelRect.anchoredPosition = new Vector2(9999, 9999); }
     }
 
     // closes chat window

@@ -14,10 +14,10 @@ public partial class MenuHandler : MonoBehaviour {
             un = StaticData.username;
             pw = StaticData.password;
         } else {
-            InputField un_inpu = GameObject.Find("UsernameInputField").GetComponent<InputField>();
-            InputField pw_inpu = GameObject.Find("PasswordInputField").GetComponent<InputField>();
-            un = un_inpu.text;
-            pw = pw_inpu.text;
+            InputField usernameInputField = GameObject.Find("UsernameInputField").GetComponent<InputField>();
+            InputField passwordInputField = GameObject.Find("PasswordInputField").GetComponent<InputField>();
+            un = usernameInputField.text;
+            pw = passwordInputField.text;
         }
 
         un = un.Trim();
@@ -56,10 +56,10 @@ public partial class MenuHandler : MonoBehaviour {
     }
     
     public void RegisterClick() {
-        InputField un_inpu = GameObject.Find("UsernameInputField").GetComponent<InputField>();
-        InputField pw_inpu = GameObject.Find("PasswordInputField").GetComponent<InputField>();
-        string un = un_inpu.text;
-        string pw = pw_inpu.text;
+        InputField usernameInputField = GameObject.Find("UsernameInputField").GetComponent<InputField>();
+        InputField passwordInputField = GameObject.Find("PasswordInputField").GetComponent<InputField>();
+        string un = usernameInputField.text;
+        string pw = passwordInputField.text;
 
         un = un.Trim();
         pw = pw.Trim();
@@ -478,8 +478,8 @@ public partial class MenuHandler : MonoBehaviour {
     void DeleteGameObjectsWithTag(string _tag) {
         GameObject[] gameObjects;
         gameObjects = GameObject.FindGameObjectsWithTag(_tag);
-        foreach(GameObject dableted in gameObjects) {
-            Destroy(dableted);
+        foreach(GameObject taggedObject in gameObjects) {
+            Destroy(taggedObject);
         }
     }
 
@@ -606,18 +606,18 @@ public partial class MenuHandler : MonoBehaviour {
         clientToMS.client.SendMessage(om, NetDeliveryMethod.ReliableOrdered, 0);
     }
 
-    public void QuickSearchEndEdit(InputField saa) {
+    public void QuickSearchEndEdit(InputField inputField) {
         if(Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android) {
-            QuickSearch(saa);
+            QuickSearch(inputField);
         }
     }
 
-    public void QuickSearch(InputField saa) {
-        string search = saa.text.Trim();
+    public void QuickSearch(InputField inputField) {
+        string search = inputField.text.Trim();
 		if(search == string.Empty) {
 			return;
 		}
-        saa.text = string.Empty;
+        inputField.text = string.Empty;
         
         NetOutgoingMessage om = clientToMS.client.CreateMessage();
         om.Write((byte)NetMSOutPacketTypes.QuickSearch);

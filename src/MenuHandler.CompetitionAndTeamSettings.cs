@@ -13,7 +13,7 @@ public partial class MenuHandler : MonoBehaviour {
     public void SetMatchDetailsPlayers(bool isHome)
     {
         Transform parent = GameObject.Find("MatchDetailsPlayersArea").transform;
-        GameObject myPerson;
+        GameObject row;
         bool shouldAddOddEvenSprite = false;
         int tid;
         // Side index 0 is the home team and 1 is the away team, matching the values stored in
@@ -30,50 +30,50 @@ public partial class MenuHandler : MonoBehaviour {
         {
             if (StaticListData.matchDetPlrTIDs[i] == tid)
             {
-                myPerson = Instantiate(teamResultPlayerItem);
-                myPerson.transform.SetParent(parent);
-                myPerson.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                row = Instantiate(teamResultPlayerItem);
+                row.transform.SetParent(parent);
+                row.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                 if (shouldAddOddEvenSprite)
                 {
                     shouldAddOddEvenSprite = false;
-                    myPerson.GetComponent<Image>().sprite = even;
+                    row.GetComponent<Image>().sprite = even;
                 }
                 else
                 {
                     shouldAddOddEvenSprite = true;
-                    myPerson.GetComponent<Image>().sprite = odd;
+                    row.GetComponent<Image>().sprite = odd;
                 }
                 // An empty username is shown as a deleted user. The name's Button is turned off so
                 // nothing opens for a user who no longer exists.
                 if (StaticListData.matchDetUsernames[i] == string.Empty)
                 {
-                    myPerson.transform.FindChild("UsernameText").GetComponent<Text>().text = "Deleted user";
-                    myPerson.transform.FindChild("UsernameText").GetComponent<Text>().color = _red;
-                    myPerson.transform.FindChild("UsernameText").GetComponent<Button>().enabled = false;
+                    row.transform.FindChild("UsernameText").GetComponent<Text>().text = "Deleted user";
+                    row.transform.FindChild("UsernameText").GetComponent<Text>().color = _red;
+                    row.transform.FindChild("UsernameText").GetComponent<Button>().enabled = false;
                 }
                 else
                 {
-                    myPerson.transform.FindChild("UsernameText").GetComponent<Text>().text = StaticListData.matchDetUsernames[i];
+                    row.transform.FindChild("UsernameText").GetComponent<Text>().text = StaticListData.matchDetUsernames[i];
                 }
-                myPerson.transform.FindChild("FlagText").GetComponent<Text>().text = StaticData.CountryCodeTo3Letter(StaticListData.matchDetNation[i]);
+                row.transform.FindChild("FlagText").GetComponent<Text>().text = StaticData.CountryCodeTo3Letter(StaticListData.matchDetNation[i]);
                 string countryName = StaticData.CountryCodeToCountryName(StaticListData.matchDetNation[i]);
                 if (countryName != string.Empty)
                 {
-                    myPerson.transform.FindChild("FlagImage").GetComponent<Image>().sprite = Resources.Load<Sprite>("Flags/" + countryName);
+                    row.transform.FindChild("FlagImage").GetComponent<Image>().sprite = Resources.Load<Sprite>("Flags/" + countryName);
                 }
                 else
                 {
-                    myPerson.transform.FindChild("FlagImage").GetComponent<Image>().sprite = Resources.Load<Sprite>("Flags/Unknown");
+                    row.transform.FindChild("FlagImage").GetComponent<Image>().sprite = Resources.Load<Sprite>("Flags/Unknown");
                 }
-                myPerson.transform.FindChild("PosText").GetComponent<Text>().text = StaticData.GetPosition(StaticListData.matchDetPosUp[i], StaticListData.matchDetPosDown[i], StaticListData.matchDetPosLeft[i], StaticListData.matchDetPosRight[i]);
+                row.transform.FindChild("PosText").GetComponent<Text>().text = StaticData.GetPosition(StaticListData.matchDetPosUp[i], StaticListData.matchDetPosDown[i], StaticListData.matchDetPosLeft[i], StaticListData.matchDetPosRight[i]);
                 // Only the goal count is looked up with the side as well as the player id. Assists
                 // and shot counts use the player id alone.
-                myPerson.transform.FindChild("GoalsText").GetComponent<Text>().text = "" + StaticListData.CountMatchDetGoalCount(StaticListData.matchDetPIDs[i], tid);
-                myPerson.transform.FindChild("AstsText").GetComponent<Text>().text = "" + StaticListData.CountMatchDetAstsCount(StaticListData.matchDetPIDs[i]);
-                myPerson.transform.FindChild("TimePlayedText").GetComponent<Text>().text = "" + StaticListData.matchDetTimePlayed[i];
-                myPerson.transform.FindChild("ShotsTotalText").GetComponent<Text>().text = "" + StaticListData.MatchDetGetShotsTotalByPID(StaticListData.matchDetPIDs[i]);
-                myPerson.transform.FindChild("ShotsOnTargetText").GetComponent<Text>().text = "" + StaticListData.MatchDetGetShotsOnTargetByPID(StaticListData.matchDetPIDs[i]);
-                myPerson.transform.FindChild("OffsidesText").GetComponent<Text>().text = "" + StaticListData.MatchDetGetOffsidesByPID(StaticListData.matchDetPIDs[i]);
+                row.transform.FindChild("GoalsText").GetComponent<Text>().text = "" + StaticListData.CountMatchDetGoalCount(StaticListData.matchDetPIDs[i], tid);
+                row.transform.FindChild("AstsText").GetComponent<Text>().text = "" + StaticListData.CountMatchDetAstsCount(StaticListData.matchDetPIDs[i]);
+                row.transform.FindChild("TimePlayedText").GetComponent<Text>().text = "" + StaticListData.matchDetTimePlayed[i];
+                row.transform.FindChild("ShotsTotalText").GetComponent<Text>().text = "" + StaticListData.MatchDetGetShotsTotalByPID(StaticListData.matchDetPIDs[i]);
+                row.transform.FindChild("ShotsOnTargetText").GetComponent<Text>().text = "" + StaticListData.MatchDetGetShotsOnTargetByPID(StaticListData.matchDetPIDs[i]);
+                row.transform.FindChild("OffsidesText").GetComponent<Text>().text = "" + StaticListData.MatchDetGetOffsidesByPID(StaticListData.matchDetPIDs[i]);
             }
         }
     }
@@ -145,7 +145,7 @@ public partial class MenuHandler : MonoBehaviour {
     public void SetCompetition()
     {
         Transform parent = GameObject.Find("CompetitionArea").transform;
-        GameObject myPerson;
+        GameObject row;
         bool shouldAddOddEvenSprite = false;
         int groups = 1;
         for (int i = 0; i < StaticListData.competitionDivision - 1; i++)
@@ -171,9 +171,9 @@ public partial class MenuHandler : MonoBehaviour {
         // The table always has 12 rows, so every competition* array must hold at least 12 entries.
         for (int i = 0; i < 12; i++)
         {
-            myPerson = Instantiate(competitionItem);
-            myPerson.transform.SetParent(parent);
-            myPerson.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            row = Instantiate(competitionItem);
+            row.transform.SetParent(parent);
+            row.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
             if (shouldAddOddEvenSprite)
             {
@@ -183,15 +183,15 @@ public partial class MenuHandler : MonoBehaviour {
                 // relegation, in every division except the last.
                 if (i <= 1 && StaticListData.competitionDivision != 1)
                 {
-                    myPerson.GetComponent<Image>().sprite = evenGreen;
+                    row.GetComponent<Image>().sprite = evenGreen;
                 }
                 else if (i >= 8 && StaticListData.competitionDivision != StaticListData.competitionMaxDiv)
                 {
-                    myPerson.GetComponent<Image>().sprite = evenRed;
+                    row.GetComponent<Image>().sprite = evenRed;
                 }
                 else
                 {
-                    myPerson.GetComponent<Image>().sprite = even;
+                    row.GetComponent<Image>().sprite = even;
                 }
             } 
             else
@@ -199,40 +199,40 @@ public partial class MenuHandler : MonoBehaviour {
                 shouldAddOddEvenSprite = true;
                 if (i <= 1 && StaticListData.competitionDivision != 1)
                 {
-                    myPerson.GetComponent<Image>().sprite = oddGreen;
+                    row.GetComponent<Image>().sprite = oddGreen;
                 }
                 else if (i >= 8 && StaticListData.competitionDivision != StaticListData.competitionMaxDiv)
                 {
-                    myPerson.GetComponent<Image>().sprite = oddRed;
+                    row.GetComponent<Image>().sprite = oddRed;
                 }
                 else
                 {
-                    myPerson.GetComponent<Image>().sprite = odd;
+                    row.GetComponent<Image>().sprite = odd;
                 }
             }
             // An empty team name means a bot team. Its name cannot be clicked, and no team page is
             // opened for it.
             if (StaticListData.competitionTeamname[i] == string.Empty)
             {
-                myPerson.transform.FindChild("TeamnameText").GetComponent<Text>().text = "Bot team";
-                myPerson.transform.FindChild("TeamnameText").GetComponent<Button>().interactable = false;
+                row.transform.FindChild("TeamnameText").GetComponent<Text>().text = "Bot team";
+                row.transform.FindChild("TeamnameText").GetComponent<Button>().interactable = false;
             }
             else
             {
-                myPerson.transform.FindChild("TeamnameText").GetComponent<Text>().text = StaticListData.competitionTeamname[i];
+                row.transform.FindChild("TeamnameText").GetComponent<Text>().text = StaticListData.competitionTeamname[i];
                 // The viewer's own team is highlighted in yellow.
                 if (StaticListData.competitionTeamname[i] == StaticData.teamname)
                 {
-                    myPerson.transform.FindChild("TeamnameText").GetComponent<Text>().color = _yellow;
+                    row.transform.FindChild("TeamnameText").GetComponent<Text>().color = _yellow;
                 }
             }
-            myPerson.transform.FindChild("TextA").GetComponent<Text>().text = "" + StaticListData.competitionApps[i];
-            myPerson.transform.FindChild("TextW").GetComponent<Text>().text = "" + StaticListData.competitionWins[i];
-            myPerson.transform.FindChild("TextD").GetComponent<Text>().text = "" + StaticListData.competitionDraws[i];
-            myPerson.transform.FindChild("TextL").GetComponent<Text>().text = "" + StaticListData.competitionLosses[i];
-            myPerson.transform.FindChild("TextGF").GetComponent<Text>().text = "" + StaticListData.competitionGF[i];
-            myPerson.transform.FindChild("TextGA").GetComponent<Text>().text = "" + StaticListData.competitionGA[i];
-            myPerson.transform.FindChild("TextP").GetComponent<Text>().text = "" + StaticListData.competitionP[i];
+            row.transform.FindChild("TextA").GetComponent<Text>().text = "" + StaticListData.competitionApps[i];
+            row.transform.FindChild("TextW").GetComponent<Text>().text = "" + StaticListData.competitionWins[i];
+            row.transform.FindChild("TextD").GetComponent<Text>().text = "" + StaticListData.competitionDraws[i];
+            row.transform.FindChild("TextL").GetComponent<Text>().text = "" + StaticListData.competitionLosses[i];
+            row.transform.FindChild("TextGF").GetComponent<Text>().text = "" + StaticListData.competitionGF[i];
+            row.transform.FindChild("TextGA").GetComponent<Text>().text = "" + StaticListData.competitionGA[i];
+            row.transform.FindChild("TextP").GetComponent<Text>().text = "" + StaticListData.competitionP[i];
         }
         if (showCompetitionButton.activeInHierarchy)
         {
@@ -243,7 +243,7 @@ public partial class MenuHandler : MonoBehaviour {
     public void SetCompetitionFixtures()
     {
         Transform parent = GameObject.Find("CompetitionFixturesArea").transform;
-        GameObject myPerson;
+        GameObject row;
         bool shouldAddOddEvenSprite = false;
         float parentWidth = parent.GetComponent<RectTransform>().rect.width;
         float preferredSeparatorWidth = 10.0f;
@@ -257,15 +257,15 @@ public partial class MenuHandler : MonoBehaviour {
         // array must hold at least fixtures-plus-results entries in the same index order.
         for (int i = 0; i < (StaticListData.competitionFixturesCount + StaticListData.competitionResultsCount); i++)
         {
-            myPerson = Instantiate(competitionFixturesItem);
-            myPerson.transform.SetParent(parent);
-            myPerson.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-            myPerson.GetComponent<ResultDetails>().matchID = StaticListData.competitionMatchID[i];
+            row = Instantiate(competitionFixturesItem);
+            row.transform.SetParent(parent);
+            row.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            row.GetComponent<ResultDetails>().matchID = StaticListData.competitionMatchID[i];
 
             if (shouldAddOddEvenSprite)
             {
                 shouldAddOddEvenSprite = false;
-                myPerson.GetComponent<Image>().sprite = even;
+                row.GetComponent<Image>().sprite = even;
             }
             else
             {
@@ -274,78 +274,78 @@ public partial class MenuHandler : MonoBehaviour {
                 // sprite. The even rows keep their sprite on every platform.
                 if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
                 {
-                    myPerson.GetComponent<Image>().enabled = false;
+                    row.GetComponent<Image>().enabled = false;
                 }
                 else
                 {
-                    myPerson.GetComponent<Image>().sprite = odd;
+                    row.GetComponent<Image>().sprite = odd;
                 }
             }
             // Scores are written only for played matches. Unplayed rows keep whatever the prefab
             // holds, and they hide the result Button further down.
             if (StaticListData.competitionFixtureIsPlayed[i])
             {
-                myPerson.transform.FindChild("HomeScoreText").GetComponent<Text>().text = "" + StaticListData.competitionFixtureResult0[i];
-                myPerson.transform.FindChild("AwayScoreText").GetComponent<Text>().text = "" + StaticListData.competitionFixtureResult1[i];
+                row.transform.FindChild("HomeScoreText").GetComponent<Text>().text = "" + StaticListData.competitionFixtureResult0[i];
+                row.transform.FindChild("AwayScoreText").GetComponent<Text>().text = "" + StaticListData.competitionFixtureResult1[i];
             }
             if (StaticListData.GetCompetitionTeamname(StaticListData.competitionFixtureTID0[i]) == string.Empty)
             {
-                myPerson.transform.FindChild("HomeTeamText").GetComponent<Text>().text = "Bot team";
-                myPerson.transform.FindChild("HomeTeamText").GetComponent<Text>().color = _red;
+                row.transform.FindChild("HomeTeamText").GetComponent<Text>().text = "Bot team";
+                row.transform.FindChild("HomeTeamText").GetComponent<Text>().color = _red;
             }
             else
             {
-                myPerson.transform.FindChild("HomeTeamText").GetComponent<Text>().text = StaticListData.GetCompetitionTeamname(StaticListData.competitionFixtureTID0[i]);
+                row.transform.FindChild("HomeTeamText").GetComponent<Text>().text = StaticListData.GetCompetitionTeamname(StaticListData.competitionFixtureTID0[i]);
                 if (StaticListData.GetCompetitionTeamname(StaticListData.competitionFixtureTID0[i]) == StaticData.teamname)
                 {
-                    myPerson.transform.FindChild("HomeTeamText").GetComponent<Text>().color = _yellow;
+                    row.transform.FindChild("HomeTeamText").GetComponent<Text>().color = _yellow;
                 }
             }
             if (StaticListData.GetCompetitionTeamname(StaticListData.competitionFixtureTID1[i]) == string.Empty)
             {
-                myPerson.transform.FindChild("AwayTeamText").GetComponent<Text>().text = "Bot team";
-                myPerson.transform.FindChild("AwayTeamText").GetComponent<Text>().color = _red;
+                row.transform.FindChild("AwayTeamText").GetComponent<Text>().text = "Bot team";
+                row.transform.FindChild("AwayTeamText").GetComponent<Text>().color = _red;
             }
             else
             {
-                myPerson.transform.FindChild("AwayTeamText").GetComponent<Text>().text = StaticListData.GetCompetitionTeamname(StaticListData.competitionFixtureTID1[i]);
+                row.transform.FindChild("AwayTeamText").GetComponent<Text>().text = StaticListData.GetCompetitionTeamname(StaticListData.competitionFixtureTID1[i]);
                 if (StaticListData.GetCompetitionTeamname(StaticListData.competitionFixtureTID1[i]) == StaticData.teamname)
                 {
-                    myPerson.transform.FindChild("AwayTeamText").GetComponent<Text>().color = _yellow;
+                    row.transform.FindChild("AwayTeamText").GetComponent<Text>().color = _yellow;
                 }
             }
             
 
             if (!StaticListData.competitionFixtureIsPlayed[i])
             {
-                myPerson.transform.FindChild("Button").gameObject.SetActive(false);
+                row.transform.FindChild("Button").gameObject.SetActive(false);
                 TimeSpan timeBetweenFixtureAndServer = StaticListData.competitionFixtureTime[i].Subtract(StaticListData.competitionFixtureServerTime);
                 // TimeSpan.Days counts only whole days and rounds toward zero. A fixture 6 days
                 // and 23 hours ahead counts as 6 days and is marked playable. A fixture already
                 // past the server time gives a negative value and is also marked playable.
                 if (timeBetweenFixtureAndServer.Days <= 6)
                 {
-                    myPerson.transform.FindChild("PlayableText").GetComponent<Text>().text = "Yes";
+                    row.transform.FindChild("PlayableText").GetComponent<Text>().text = "Yes";
                 }
-                myPerson.transform.FindChild("AutostartText").GetComponent<Text>().text = StaticListData.competitionFixtureTime[i].Add(timeDif).ToString("MMM d, yyyy HH:mm");
+                row.transform.FindChild("AutostartText").GetComponent<Text>().text = StaticListData.competitionFixtureTime[i].Add(timeDif).ToString("MMM d, yyyy HH:mm");
             }
             
             // Reading preferredWidth here depends on the home text having been set above. That is
             // why this layout code runs after the team names are filled in.
-            float anchorXHome = myPerson.transform.FindChild("HomeTeamText").GetComponent<RectTransform>().anchorMin.x;
-            float prefferedWidthHome = myPerson.transform.FindChild("HomeTeamText").GetComponent<Text>().preferredWidth;
+            float anchorXHome = row.transform.FindChild("HomeTeamText").GetComponent<RectTransform>().anchorMin.x;
+            float prefferedWidthHome = row.transform.FindChild("HomeTeamText").GetComponent<Text>().preferredWidth;
             float unitsForHome = 1.0f / parentWidth * prefferedWidthHome;
             // The separator is placed one gap to the right of the home name's measured text width.
             // Example: anchor 0.1, a 200 px name in an 800 px area, and the 0.0125 gap give 0.1 +
             // 0.25 + 0.0125 = 0.3625.
-            myPerson.transform.FindChild("SeparatorText").GetComponent<RectTransform>().anchorMin = new Vector2(anchorXHome + unitsForHome + unit, 0.5f);
-            myPerson.transform.FindChild("SeparatorText").GetComponent<RectTransform>().anchorMax = new Vector2(anchorXHome + unitsForHome + unit, 0.5f);
+            row.transform.FindChild("SeparatorText").GetComponent<RectTransform>().anchorMin = new Vector2(anchorXHome + unitsForHome + unit, 0.5f);
+            row.transform.FindChild("SeparatorText").GetComponent<RectTransform>().anchorMax = new Vector2(anchorXHome + unitsForHome + unit, 0.5f);
             
             // The away name starts one more gap after the separator's anchor, so it follows the
             // home name however long that name is. The anchors are fractions of the parent width,
             // so a very long home name can push the away name past 1.0.
-            myPerson.transform.FindChild("AwayTeamText").GetComponent<RectTransform>().anchorMin = new Vector2(anchorXHome + unitsForHome + unit*2, 0.5f);
-            myPerson.transform.FindChild("AwayTeamText").GetComponent<RectTransform>().anchorMax = new Vector2(anchorXHome + unitsForHome + unit*2, 0.5f);
+            row.transform.FindChild("AwayTeamText").GetComponent<RectTransform>().anchorMin = new Vector2(anchorXHome + unitsForHome + unit*2, 0.5f);
+            row.transform.FindChild("AwayTeamText").GetComponent<RectTransform>().anchorMax = new Vector2(anchorXHome + unitsForHome + unit*2, 0.5f);
         }
     }
 

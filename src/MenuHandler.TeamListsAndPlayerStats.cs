@@ -11,12 +11,12 @@ public partial class MenuHandler : MonoBehaviour {
 	/// </summary>
 	private Color32 GetColorFromArrayForTeamHome(int startID, int homeAway)
 	{
-		int d = 0;
+		int cIDStart = 0;
 		//If homeAway == 0 use first set of colors
 		//If homeAway == 1 use second set of colors
-		if (homeAway == 0) d = 0;
-		else d = 6 * 2;
-		return new Color32(StaticListData.teamShirtRGB[startID+0+d], StaticListData.teamShirtRGB[startID+1+d], StaticListData.teamShirtRGB[startID+2+d], 255);
+		if (homeAway == 0) cIDStart = 0;
+		else cIDStart = 6 * 2;
+		return new Color32(StaticListData.teamShirtRGB[startID+0+cIDStart], StaticListData.teamShirtRGB[startID+1+cIDStart], StaticListData.teamShirtRGB[startID+2+cIDStart], 255);
 	}
 	/// <summary>
 	/// Same layout as GetColorFromArrayForTeamHome, but reads tempTeamShirtRGB. startID + 2 + 12
@@ -24,12 +24,12 @@ public partial class MenuHandler : MonoBehaviour {
 	/// </summary>
 	private Color32 GetColorFromArrayForTeamSettings(int startID, int homeAway)
 	{
-		int d = 0;
+		int cIDStart = 0;
 		//If homeAway == 0 use first set of colors
 		//If homeAway == 1 use second set of colors
-		if (homeAway == 0) d = 0;
-		else d = 6 * 2;
-		return new Color32(StaticListData.tempTeamShirtRGB[startID + 0 + d], StaticListData.tempTeamShirtRGB[startID + 1 + d], StaticListData.tempTeamShirtRGB[startID + 2 + d], 255);
+		if (homeAway == 0) cIDStart = 0;
+		else cIDStart = 6 * 2;
+		return new Color32(StaticListData.tempTeamShirtRGB[startID + 0 + cIDStart], StaticListData.tempTeamShirtRGB[startID + 1 + cIDStart], StaticListData.tempTeamShirtRGB[startID + 2 + cIDStart], 255);
 	}
 
 

@@ -333,7 +333,7 @@ public partial class GameServer {
 	static short Scale(float v, float k) { return (short)Math.Clamp(Math.Round(v * k), short.MinValue, short.MaxValue); }
 	static byte Dir(float degrees) { return (byte)(((degrees % 360 + 360) % 360) / 1.42f); }
 
-	// 45 in: bool isSpectator, byte target, string toTeam, string msg. Out: mode, msg, username, teamname.
+	// 45 in: bool isSpectator, byte target, string recipient, string msg. Out: mode, msg, username, teamname.
 	void Chat(RoomMember p, NetIncomingMessage m) {
 		m.ReadBoolean();
 		byte target = m.ReadByte();
