@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs M1-M5: connect through the balance server, register, log in, log out, players online.
+/// Connect through the balance server, register, log in, log out, players online.
 /// </summary>
 public class LoginTests
 {

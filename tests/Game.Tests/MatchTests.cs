@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs G1-G7, the match scene: Marek logs in through the menu and joins the first training room as
+/// The match scene: Marek logs in through the menu and joins the first training room as
 /// the host's commands would, the stand-in servers run in-process.
 /// </summary>
 public class MatchTests
@@ -108,7 +108,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G1_JoiningARoomLoadsTheMatchSceneWithTheRoomsSettings()
+	public void JoiningARoomLoadsTheMatchSceneWithTheRoomsSettings()
 	{
 		using (Run run = InRoom())
 		{
@@ -128,7 +128,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G1_AFullOrVanishedRoomIsRefusedWithItsReasonAndTheMenuStays()
+	public void AFullOrVanishedRoomIsRefusedWithItsReasonAndTheMenuStays()
 	{
 		using (Run run = Join(r => {
 			for (int t = 0; t < 2; t++) for (int s = 0; s < r.maxPlayers; s++)
@@ -152,7 +152,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G2_TheReadyScreenListsBothTeamsAndReadyClicksKickOff()
+	public void TheReadyScreenListsBothTeamsAndReadyClicksKickOff()
 	{
 		using (Run run = InRoom())
 		using (Jana jana = new Jana(run))
@@ -233,7 +233,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G2_KitSpritesAndRadarDotsAreTintedFromTheRoomColours()
+	public void KitSpritesAndRadarDotsAreTintedFromTheRoomColours()
 	{
 		// Standing layers 18x302 (rows from the bottom): socks 0-49, shorts 50-99, shirt 100-249 in grey
 		// 204 (shading 0.8), mask 1 on its left half, skin from 250; radar templates with a white centre.
@@ -289,7 +289,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G3_TheMouseSteersTheOwnPlayerAndChargesThePowerBar()
+	public void TheMouseSteersTheOwnPlayerAndChargesThePowerBar()
 	{
 		using (Run run = InRoom())
 		{
@@ -317,7 +317,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G3_PlayersOnOneSpotAreKeptApartTheSmallerOneGivingWay()
+	public void PlayersOnOneSpotAreKeptApartTheSmallerOneGivingWay()
 	{
 		using (Run run = InRoom())
 		using (Jana jana = new Jana(run))
@@ -342,7 +342,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G3_OnAPhoneThePadSteersAndTheButtonsChargeTheShootArrow()
+	public void OnAPhoneThePadSteersAndTheButtonsChargeTheShootArrow()
 	{
 		Engine.Platform = RuntimePlatform.Android;
 		try
@@ -380,7 +380,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G3_TheClockRunsWithTheTimerAndShowsStoppageTime()
+	public void TheClockRunsWithTheTimerAndShowsStoppageTime()
 	{
 		using (Run run = InRoom(r => { r.roomState = RoomState.Running; r.period = 1; r.clock = 47; }))
 		{
@@ -410,7 +410,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G4_MatchEventsTypedOnTheConsoleReachTheScreen()
+	public void MatchEventsTypedOnTheConsoleReachTheScreen()
 	{
 		using (Run run = InRoom())
 		{
@@ -462,7 +462,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G5_ChatByKeysAndButtonsGoesOutAndComesIn()
+	public void ChatByKeysAndButtonsGoesOutAndComesIn()
 	{
 		using (Run run = InRoom())
 		using (Jana jana = new Jana(run))
@@ -505,7 +505,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G5_ASpectatorGetsNoPlayerControlsNorPlayerChannels()
+	public void ASpectatorGetsNoPlayerControlsNorPlayerChannels()
 	{
 		using (Run run = Join(null, "TrainingServerJoinClickSpectator"))
 		{
@@ -529,7 +529,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G6_ChangeTeamQuitAndTheServersExitLeadBackToTheMenu()
+	public void ChangeTeamQuitAndTheServersExitLeadBackToTheMenu()
 	{
 		using (Run run = InRoom(r => { r.maxPlayers = 1; r.slots = new RoomMember[2, 1]; }))
 		{
@@ -558,7 +558,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G7_TheTestButtonsPlaceTheBallAndFillFakeNames()
+	public void TheTestButtonsPlaceTheBallAndFillFakeNames()
 	{
 		// The 6-a-side room (1003).
 		using (Run run = InRoom(row: 2))

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs M9 (user profile), M10 (Get VIP) and M11 (team screens) against the stand-in servers'
+/// The user profile, Get VIP and the team screens against the stand-in servers'
 /// seed users, driven by host commands.
 /// </summary>
 public class ProfileTeamTests
@@ -65,7 +65,7 @@ public class ProfileTeamTests
 	}
 
 	[Fact]
-	public void M9_OwnProfileThenAnotherUsersProfile()
+	public void OwnProfileThenAnotherUsersProfile()
 	{
 		using (Run run = Run.As("Marek", "marek123"))
 		{
@@ -242,7 +242,7 @@ public class ProfileTeamTests
 	}
 
 	[Fact]
-	public void M10_GetVipOffersNoAdNorPaidOptionWhenNothingCanBeBought()
+	public void GetVipOffersNoAdNorPaidOptionWhenNothingCanBeBought()
 	{
 		Engine.Platform = RuntimePlatform.Android;
 		try
@@ -286,7 +286,7 @@ public class ProfileTeamTests
 	}
 
 	[Fact]
-	public void M11_TeamHomeWithKitsAndLocationRecordsAndAnotherTeam()
+	public void TeamHomeWithKitsAndLocationRecordsAndAnotherTeam()
 	{
 		using (Run run = Run.As("Marek", "marek123"))
 		{

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs M6-M8: training rooms, live matches, online teams and challenges, through the menu scene as
+/// Training rooms, live matches, online teams and challenges, through the menu scene as
 /// the host builds it and the stand-in servers in-process. Other users are plain clients logged in
 /// to the master server.
 /// </summary>

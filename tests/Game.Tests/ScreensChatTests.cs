@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs M12-M17: results and match details, searches, stats, competitions, players by nation and
+/// Results and match details, searches, stats, competitions, players by nation and
 /// the master server chat with its notices. A second user is a plain NetClient speaking the master
 /// server's protocol.
 /// </summary>
